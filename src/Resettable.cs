@@ -1,0 +1,7 @@
+/// <summary>
+/// Single-method contract; each implementer decides what Reset restores.
+/// </summary>
+public interface Resettable
+{
+	void Reset();
+}
