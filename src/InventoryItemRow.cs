@@ -54,7 +54,16 @@ public class InventoryItemRow : MonoBehaviour
 	
 	public void Toggle()
 	{
+		if( CurrentSelection != this )
+		{
+			if( CurrentSelection )
+			{
+				CurrentSelection.OnDeselected( false );
+			}
 
+			CurrentSelection = this;
+			OnSelected();
+		}
 	}
 	
 	public void OnSelected()

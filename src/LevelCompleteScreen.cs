@@ -231,7 +231,7 @@ public class LevelCompleteScreen : MonoBehaviour
 			if (EncryptedPlayerPrefs.GetInt("3b_generatorUnlocked") != 1)
 			{
 				EncryptedPlayerPrefs.SetString("levelunlocked", "3b_generator");
-				EncryptedPlayerPrefs.SetInt("3b_generatorsUnlocked", 1);
+				EncryptedPlayerPrefs.SetInt("3b_generatorUnlocked", 1);
 			}
 			 this.levelNameSet = true;
 		}
@@ -314,10 +314,10 @@ public class LevelCompleteScreen : MonoBehaviour
 			 nextLevelName = "Menu";
 			EncryptedPlayerPrefs.SetInt("playcutscene", 6);
 			EncryptedPlayerPrefs.SetString("cutsceneNextLevel", "5D_sabotage");
-			if (EncryptedPlayerPrefs.GetInt("5d_sabotageUnlocked") != 1)
+			if (EncryptedPlayerPrefs.GetInt("5D_sabotageUnlocked") != 1)
 			{
 				EncryptedPlayerPrefs.SetString("levelunlocked", "5D_sabotage");
-				EncryptedPlayerPrefs.SetInt("5d_sabotageUnlocked", 1);
+				EncryptedPlayerPrefs.SetInt("5D_sabotageUnlocked", 1);
 			}
 			 this.levelNameSet = true;
 		}

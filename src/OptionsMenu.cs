@@ -66,7 +66,7 @@ public class OptionsMenu : MonoBehaviour {
 		} else {
 			cinematicsButton2.isEnabled = false;
 		}
-		if( EncryptedPlayerPrefs.GetInt("2bSewingMachine") > 0 ) {
+		if( EncryptedPlayerPrefs.GetInt("2cSewingMachine") > 0 ) {
 			cinematicsButton3.isEnabled = true;
 		} else {
 			cinematicsButton3.isEnabled = false;

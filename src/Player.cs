@@ -134,6 +134,8 @@ public class Player : GameScript, Resettable {
     void Awake(){
         jumpEnabled = true;
         bonusPoints = 0;
+        Globals.SetVariable("Player", this);
+        Globals.SetVariable("Watts", 0);
 
         Camera.main.depth = 1;
         UICamera uiCamera = Camera.main.GetComponent<UICamera>();
@@ -180,6 +182,13 @@ public class Player : GameScript, Resettable {
         //at the beginning of the level, move the camera so it's centered on the player
         Vector3 cameraPos = new Vector3(transform.position.x, transform.position.y, Camera.main.transform.position.z);
         Camera.main.transform.position = cameraPos;
+
+        //keep following the player with the camera
+        TrackObjectCameraEvent trackPlayer = new TrackObjectCameraEvent();
+        trackPlayer.Target = gameObject;
+        trackPlayer.moveSpeed = 5;
+        trackPlayer.Initialize(Camera.main.GetComponent<CameraManager>());
+        Camera.main.GetComponent<CameraManager>().persistentEvents["Player"] = trackPlayer;
 
         //save the state of all moving objects so that they reset properly when a checkpoint is hit
         MovingObject[] movingObjects = GameObject.FindObjectsOfType<MovingObject>();

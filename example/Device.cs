@@ -1,0 +1,60 @@
+using UnityEngine;
+
+/// <summary>
+/// Input as a device and a scene's buttons give it: a button sends its handler message to its
+/// target; the mouse and keys go to the engine, one frame a step.
+/// </summary>
+public static class Device
+{
+	/// <summary>What a button does in a scene: its handler message to its target.</summary>
+	public static void Press(Component target, string handler)
+	{
+		target.SendMessage(handler);
+		EngineHost.Step();
+	}
+
+	/// <summary>A button widget clicked: nothing happens while it is disabled.</summary>
+	public static void Click(UIButton button)
+	{
+		if (button.isEnabled)
+			Press(button, "OnClick");
+	}
+
+	public static void Tap(Vector2 position)
+	{
+		EngineHost.SetMouse(position, true);
+		EngineHost.Step();
+		EngineHost.SetMouse(position, false);
+		EngineHost.Step();
+	}
+
+	public static void Key(KeyCode key, float seconds = 0)
+	{
+		EngineHost.SetKey(key, true);
+		EngineHost.Step();
+		EngineHost.Run(seconds);
+		EngineHost.SetKey(key, false);
+		EngineHost.Step();
+	}
+
+	/// <summary>A drag along an arc around a centre on the screen, one step a frame.</summary>
+	public static void Drag(Vector2 centre, float radius, float fromDegrees, float toDegrees, int steps)
+	{
+		Vector2 position = centre;
+		for (int i = 0; i <= steps; i++)
+		{
+			float angle = Mathf.Lerp(fromDegrees, toDegrees, (float)i / steps) * Mathf.Deg2Rad;
+			position = centre + new Vector2(Mathf.Cos(angle), Mathf.Sin(angle)) * radius;
+			EngineHost.SetMouse(position, true);
+			EngineHost.Step();
+		}
+		EngineHost.SetMouse(position, false);
+		EngineHost.Step();
+	}
+
+	/// <summary>Where the controller wheel is on the screen.</summary>
+	public static Vector2 Wheel()
+	{
+		return UICamera.FindCameraForLayer(Scenes.UILayer).camera.WorldToScreenPoint(Controller.Instance.transform.position);
+	}
+}

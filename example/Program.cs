@@ -1,0 +1,105 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// The start. It does the engine's part: loads the first scene, steps frames and feeds input as a
+/// device would (menu buttons by their handler message to the button's target, as a button does in
+/// a scene; play by mouse through the UI camera, and keys), then prints what happens over one
+/// session from the splash through the menu into the first level to its finish.
+/// </summary>
+public static class Program
+{
+	static string scene = "";
+
+	public static void Main()
+	{
+		EngineHost.LogToConsole = false;
+		Scenes.Register();
+		EngineHost.SetScreen(800, 480, 160);
+		EngineHost.LoadScene(0);
+		Wait(3.5f);
+
+		Press(MainMenu.Instance, "OnStartButtonClicked");
+		Wait(0.5f);
+		Console.WriteLine("Stage buttons enabled: " + string.Join(" ", Array.ConvertAll(StageButtons(), b => b.isEnabled ? "on" : "off")));
+		Console.WriteLine("> click stage 1");
+		Device.Click(StageButtons()[0]);
+		Console.WriteLine("Cutscene playing: " + CinematicsMenu.Instance.cutsceneActive);
+		Wait(4.5f);
+
+		Hud();
+		Vector3 before = Player.Instance.transform.position;
+		Console.WriteLine("> drag on the controller");
+		Device.Drag(Device.Wheel(), 60, 90, 30, 6);
+		Wait(0.5f);
+		Console.WriteLine("Drag on the controller moved the player from " + before + " to " + Player.Instance.transform.position);
+
+		Console.WriteLine("> tap on empty space");
+		Device.Tap(new Vector2(100, 400));
+		Wait(1.5f);
+		Console.WriteLine("Player on " + Player.Instance.parentGear.name);
+
+		Console.WriteLine("> hold Up arrow");
+		EngineHost.SetKey(KeyCode.UpArrow, true);
+		for (int i = 0; i < 40 && !ScoreBreakdownScreen.Instance.gameObject.activeSelf; i++)
+			Wait(0.25f);
+		EngineHost.SetKey(KeyCode.UpArrow, false);
+		Hud();
+
+		ScoreBreakdownScreen breakdown = ScoreBreakdownScreen.Instance;
+		int stars = breakdown.star3.gameObject.activeSelf ? 3 : breakdown.star2.gameObject.activeSelf ? 2 : 1;
+		Console.WriteLine("Score breakdown: " + breakdown.levelName.text + ", total " + breakdown.totalLabel.text + ", high score " + breakdown.highScoreLabel.text + ", stars " + stars);
+		PrintKeys("1a_tintoy1", "1a_tintoyStars1", "1aTinToy", "watts");
+
+		Press(breakdown, "OnPanelClicked");
+		Press(LevelCompleteScreen.Instance, "OnNextLevelButtonClicked");
+		Wait(1);
+		PrintKeys("1b_musicboxUnlocked");
+
+		Console.WriteLine("> Escape");
+		Device.Key(KeyCode.Escape);
+		Press(PauseScreen.Instance, "OnMenuButtonClicked");
+		Press(AreYouSureScreen.Instance, "OnYesButtonClicked");
+		Wait(0.2f);
+		Console.WriteLine("Unlock shown: " + LevelUnlockScreen.Instance.sprite.spriteName);
+		Wait(4);
+		Press(MainMenu.Instance, "OnStartButtonClicked");
+		Wait(0.5f);
+		Console.WriteLine("> click stage 1");
+		Device.Click(StageButtons()[0]);
+		Console.WriteLine("Level buttons of stage 1 enabled: " + string.Join(" ", Array.ConvertAll(StageSelect.Instance.panel1LevelButtons, b => b.isEnabled ? "on" : "off")));
+	}
+
+	static UIButton[] StageButtons()
+	{
+		MainMenu menu = MainMenu.Instance;
+		return new[] { menu.stageOneButton, menu.stageTwoButton, menu.stageThreeButton, menu.stageFourButton, menu.stageFiveButton };
+	}
+
+	static void Wait(float seconds)
+	{
+		EngineHost.Run(seconds);
+		if (Application.loadedLevelName != scene)
+		{
+			scene = Application.loadedLevelName;
+			Console.WriteLine("== scene " + scene);
+		}
+	}
+
+	static void Press(Component target, string handler)
+	{
+		Console.WriteLine("> " + target.name + "." + handler);
+		Device.Press(target, handler);
+	}
+
+	static void Hud()
+	{
+		Console.WriteLine("HUD: lives " + HealthIndicator.Instance.numLivesLabel.text + ", watts " + PickupManager.Instance.wattLabel.text + ", time " + TimeLabel.Instance.timeLabel.text);
+	}
+
+	static void PrintKeys(params string[] keys)
+	{
+		foreach (string key in keys)
+			Console.WriteLine("Saved " + key + " = " + EncryptedPlayerPrefs.GetInt(key));
+	}
+}
