@@ -630,14 +630,14 @@ public static class Scenes
 		PickupManager pickups = Add<PickupManager>(Obj("PickupManager", ui));
 		pickups.wattLabel = Label(pickups.gameObject, "Watts", "0");
 
-		GameObject input = Obj("InputManager", ui);
-		input.tag = "Input Manager";
-		Add<InputManager>(input);
-
 		ControllerCreator creator = Add<ControllerCreator>(Obj("ControllerCreator", ui));
 		creator.controllerLeftPosition = Obj("ControllerLeft", ui, -300, -150).transform;
 		creator.controllerRightPosition = Obj("ControllerRight", ui, 300, -150).transform;
 		creator.controllerPrefab = ControllerPrefab();
+
+		GameObject input = Obj("InputManager", ui);
+		input.tag = "Input Manager";
+		Add<InputManager>(input);
 
 		finish.postScoreTrigger = Screens(ui, nguiCamera, click);
 		Store(ui, nguiCamera, click);

@@ -90,8 +90,8 @@ namespace UnityEngine
 	public class Collision
 	{
 		public Collider collider { get; internal set; }
-		public GameObject gameObject { get { return collider == null ? null : collider.gameObject; } }
-		public Transform transform { get { return collider == null ? null : collider.transform; } }
+		public GameObject gameObject { get { return ReferenceEquals(collider, null) ? null : collider.gameObject; } }
+		public Transform transform { get { return ReferenceEquals(collider, null) ? null : collider.transform; } }
 		public Rigidbody rigidbody { get; internal set; }
 		public ContactPoint[] contacts { get; internal set; }
 		public Vector3 relativeVelocity { get; internal set; }
@@ -103,8 +103,8 @@ namespace UnityEngine
 		public Vector3 point { get; internal set; }
 		public Vector3 normal { get; internal set; }
 		public float distance { get; internal set; }
-		public Transform transform { get { return collider == null ? null : collider.transform; } }
-		public Rigidbody rigidbody { get { return collider == null ? null : collider.attachedRigidbody; } }
+		public Transform transform { get { return ReferenceEquals(collider, null) ? null : collider.transform; } }
+		public Rigidbody rigidbody { get { return ReferenceEquals(collider, null) ? null : collider.attachedRigidbody; } }
 	}
 
 	/// <summary>A collider's shape in world space: a sphere, or a box oriented by rotation with half extents.</summary>
