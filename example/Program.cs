@@ -5,7 +5,7 @@ using UnityEngine;
 /// The start. It does the engine's part: loads the first scene, steps frames and feeds input as a
 /// device would (menu buttons by their handler message to the button's target, as a button does in
 /// a scene; play by mouse through the UI camera, and keys), then prints what happens over one
-/// session from the splash through the menu into the first level to its finish.
+/// session from the splash through the menu into the first level, ending with its score and stars.
 /// </summary>
 public static class Program
 {
@@ -17,6 +17,7 @@ public static class Program
 		Scenes.Register();
 		EngineHost.SetScreen(800, 480, 160);
 		EngineHost.LoadScene(0);
+		Wait(0);
 		Wait(3.5f);
 
 		Press(MainMenu.Instance, "OnStartButtonClicked");
@@ -50,24 +51,6 @@ public static class Program
 		int stars = breakdown.star3.gameObject.activeSelf ? 3 : breakdown.star2.gameObject.activeSelf ? 2 : 1;
 		Console.WriteLine("Score breakdown: " + breakdown.levelName.text + ", total " + breakdown.totalLabel.text + ", high score " + breakdown.highScoreLabel.text + ", stars " + stars);
 		PrintKeys("1a_tintoy1", "1a_tintoyStars1", "1aTinToy", "watts");
-
-		Press(breakdown, "OnPanelClicked");
-		Press(LevelCompleteScreen.Instance, "OnNextLevelButtonClicked");
-		Wait(1);
-		PrintKeys("1b_musicboxUnlocked");
-
-		Console.WriteLine("> Escape");
-		Device.Key(KeyCode.Escape);
-		Press(PauseScreen.Instance, "OnMenuButtonClicked");
-		Press(AreYouSureScreen.Instance, "OnYesButtonClicked");
-		Wait(0.2f);
-		Console.WriteLine("Unlock shown: " + LevelUnlockScreen.Instance.sprite.spriteName);
-		Wait(4);
-		Press(MainMenu.Instance, "OnStartButtonClicked");
-		Wait(0.5f);
-		Console.WriteLine("> click stage 1");
-		Device.Click(StageButtons()[0]);
-		Console.WriteLine("Level buttons of stage 1 enabled: " + string.Join(" ", Array.ConvertAll(StageSelect.Instance.panel1LevelButtons, b => b.isEnabled ? "on" : "off")));
 	}
 
 	static UIButton[] StageButtons()

@@ -163,6 +163,10 @@ public static class Scenes
 		Camera camera = Add<Camera>(go);
 		camera.orthographic = true;
 		camera.orthographicSize = 240;
+		// As the toolkit's UI camera: clip planes around the UI plane, so it still takes input
+		// when the menus move it onto a panel (z 0).
+		camera.nearClipPlane = -10;
+		camera.farClipPlane = 10;
 		camera.cullingMask = 1 << UILayer;
 		camera.depth = 2;
 		if (mainCamera)
@@ -512,6 +516,7 @@ public static class Scenes
 		scaleTweener.duration = 0.25f;
 		scaleTweener.eventReceiver = row;
 		scaleTweener.callWhenFinished = "OnScaleTweenFinished";
+		scaleTweener.updateTable = true;
 		scaleTweener.enabled = false;
 
 		hiddenContents = Obj("HiddenContents", row);
@@ -531,7 +536,9 @@ public static class Scenes
 		Sounds();
 		Store(nguiCamera.transform.parent.gameObject, nguiCamera, Clip("click"), true);
 		Add<ThankYouScreen>(Obj("ThankYouScreen"));
-		Add<ClickUrl>(Obj("SupportLink")).url = "http://support.gamestudio.example";
+		ClickUrl link = Add<ClickUrl>(Obj("SupportLink"));
+		link.url = "http://support.gamestudio.example";
+		link.sound = Clip("click");
 	}
 
 	// ---------------------------------------------------------------- credits
@@ -560,6 +567,7 @@ public static class Scenes
 		controller.background = credits.background;
 		controller.textures = Textures("end_", 3);
 		controller.frameDelay = 1;
+		controller.goToCredits = true;
 		credits.cutscene.gameObject.SetActive(false);
 
 		GameObject cutsceneMusic = Obj("CutsceneMusic", root);
@@ -610,7 +618,10 @@ public static class Scenes
 
 		FinishLine finish = Add<FinishLine>(Obj("FinishLine", null, 2, 6.5f));
 		finish.amountChargeRequired = 360;
-		finish.level = L("1a_tintoy", "1aTinToy");
+		foreach (Level[] stage in StageLevels)
+			foreach (Level level in stage)
+				if (level.sceneName == Application.loadedLevelName)
+					finish.level = level;
 		Trigger(finish.gameObject, 1);
 
 		// HUD.
@@ -803,7 +814,7 @@ public static class Scenes
 		pause.areyousurePanel = Add<UIPanel>(Add<AreYouSureScreen>(Obj("AreYouSure", ui)).gameObject);
 
 		GameOverScreen gameOver = Add<GameOverScreen>(Obj("GameOverScreen", ui));
-		gameOver.gameOverPanel = Panel(ui, "GameOverPanel", 0, 0, false);
+		gameOver.gameOverPanel = Add<UIPanel>(gameOver.gameObject);
 
 		WantMoreLivesScreen moreLives = Add<WantMoreLivesScreen>(Obj("WantMoreLivesScreen", ui));
 		moreLives.moreLivesPanel = Add<UIPanel>(moreLives.gameObject);

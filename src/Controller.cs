@@ -33,7 +33,7 @@ public class Controller : MonoBehaviour
 	public float stopPlayerDistanceThreshold = 10.0f;
 
     private static int INVALID_TOUCH = -100;
-    private int touchId;
+    private int touchId = INVALID_TOUCH;
     private float touchDownTime;
     private Vector2 touchDownPosition;
     private Vector3 lastDragPosition;

@@ -114,6 +114,8 @@ public class CutsceneController : GameScript
 
                 if (Application.loadedLevelName.Equals("Credits"))
                 {
+                    // The last frame stays up in the credits, so its end is handled only once.
+                    isScriptActive = false;
                     StartCoroutine(fadeOut());
                 }					
 			}

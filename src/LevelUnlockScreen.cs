@@ -28,9 +28,10 @@ public class LevelUnlockScreen : MonoBehaviour
 		_instance = this;
 		
 		// The key is cleared whether or not a matching level is found, so the animation plays at
-		// most once. If nothing is pending or nothing matches, the screen hides itself.
+		// most once. If nothing is pending or nothing matches, the screen hides itself. A store
+		// unlock ("next") is left for StageSelect.HandleUnlocks.
 		string levelName = EncryptedPlayerPrefs.GetString( "levelunlocked" );
-		if( !string.IsNullOrEmpty( levelName ) )
+		if( !string.IsNullOrEmpty( levelName ) && levelName != "next" )
 		{
 			bool found = false;
 			

@@ -27,6 +27,7 @@ public class WantMoreLivesScreen : MonoBehaviour
 		if (EncryptedPlayerPrefs.GetInt("numExtraLives") > 0 && StoreContainer.Instance.content.activeSelf == false)
 		{
 			gameObject.SetActive(false);
+			Player.Instance.moreLives = false;
 			Player.Instance.Reset();
 		}
 	}

@@ -99,6 +99,12 @@ public class UITable : MonoBehaviour
 	// destroyed this frame (Destroy takes effect at the end of the frame) are gone.
 	int layouts;
 
+	// As the toolkit's table, it lays out once at the start.
+	void Start()
+	{
+		repositionNow = true;
+	}
+
 	void LateUpdate()
 	{
 		if (repositionNow)
