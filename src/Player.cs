@@ -184,11 +184,7 @@ public class Player : GameScript, Resettable {
         Camera.main.transform.position = cameraPos;
 
         //keep following the player with the camera
-        TrackObjectCameraEvent trackPlayer = new TrackObjectCameraEvent();
-        trackPlayer.Target = gameObject;
-        trackPlayer.moveSpeed = 5;
-        trackPlayer.Initialize(Camera.main.GetComponent<CameraManager>());
-        Camera.main.GetComponent<CameraManager>().persistentEvents["Player"] = trackPlayer;
+        Camera.main.GetComponent<CameraManager>().persistentEvents["Player"] = new TrackObjectCameraEvent { Target = gameObject, moveSpeed = 5 };
 
         //save the state of all moving objects so that they reset properly when a checkpoint is hit
         MovingObject[] movingObjects = GameObject.FindObjectsOfType<MovingObject>();
