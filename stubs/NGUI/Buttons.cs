@@ -110,11 +110,10 @@ public class UIImageButton : MonoBehaviour
 }
 
 /// <summary>
-/// The click sound of a button. There is no sound output here, so it only keeps its clip and volume.
+/// The click sound of a button. There is no sound output here, so it only keeps its volume.
 /// </summary>
 public class UIButtonSound : MonoBehaviour
 {
-	public AudioClip audioClip;
 	public float volume = 1f;
 }
 

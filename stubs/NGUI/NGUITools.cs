@@ -41,16 +41,6 @@ public static class NGUITools
 		return go;
 	}
 
-	/// <summary>
-	/// A new empty object under the parent.
-	/// </summary>
-	public static GameObject AddChild(GameObject parent)
-	{
-		GameObject go = new GameObject("GameObject");
-		Place(parent, go);
-		return go;
-	}
-
 	static void Place(GameObject parent, GameObject go)
 	{
 		if (go == null || parent == null)

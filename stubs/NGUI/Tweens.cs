@@ -2,7 +2,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Moves factor from 0 to 1 (forward) or back to 0 over duration seconds while enabled, and samples
+/// Moves its amount from 0 to 1 (forward) or back to 0 over duration seconds while enabled, and samples
 /// the value each Update. At the end it disables itself and sends callWhenFinished to
 /// eventReceiver. A duration of 0 applies the end at once, inside Play, and sends nothing.
 /// </summary>
@@ -16,11 +16,6 @@ public abstract class UITweener : MonoBehaviour
 
 	float amount;
 	int dir = 1;
-
-	public float factor { get { return amount; } }
-
-	/// <summary>1 while playing forward, -1 while playing back.</summary>
-	public int direction { get { return dir; } }
 
 	protected abstract void Sample(float f);
 

@@ -16,7 +16,6 @@ public class GooglePurchase
 public class GoogleSkuInfo
 {
 	public string productId;
-	public string price;
 }
 
 public static class GoogleIAB

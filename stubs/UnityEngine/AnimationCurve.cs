@@ -11,8 +11,6 @@ namespace UnityEngine
 		public float inTangent;
 		public float outTangent;
 
-		public Keyframe(float time, float value) : this(time, value, 0f, 0f) { }
-
 		public Keyframe(float time, float value, float inTangent, float outTangent)
 		{
 			this.time = time;
@@ -27,8 +25,6 @@ namespace UnityEngine
 	{
 		List<Keyframe> list = new List<Keyframe>();
 
-		public AnimationCurve() { }
-
 		public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
 
 		public Keyframe[] keys
@@ -40,24 +36,6 @@ namespace UnityEngine
 				list.Sort((p, q) => p.time.CompareTo(q.time));
 			}
 		}
-
-		public int length { get { return list.Count; } }
-
-		public Keyframe this[int index] { get { return list[index]; } }
-
-		public int AddKey(float time, float value) { return AddKey(new Keyframe(time, value)); }
-
-		// Returns the new key's index, or -1 when a key already sits at that time.
-		public int AddKey(Keyframe key)
-		{
-			int i = 0;
-			while (i < list.Count && list[i].time < key.time) i++;
-			if (i < list.Count && list[i].time == key.time) return -1;
-			list.Insert(i, key);
-			return i;
-		}
-
-		public void RemoveKey(int index) { list.RemoveAt(index); }
 
 		public float Evaluate(float time)
 		{
@@ -81,11 +59,6 @@ namespace UnityEngine
 		{
 			float slope = timeEnd != timeStart ? (valueEnd - valueStart) / (timeEnd - timeStart) : 0f;
 			return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, slope), new Keyframe(timeEnd, valueEnd, slope, 0f));
-		}
-
-		public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd)
-		{
-			return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, 0f), new Keyframe(timeEnd, valueEnd, 0f, 0f));
 		}
 	}
 }

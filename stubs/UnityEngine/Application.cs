@@ -17,7 +17,6 @@ namespace UnityEngine
 	{
 		public static int loadedLevel { get; internal set; }
 		public static string loadedLevelName { get; internal set; }
-		public static int levelCount { get { return Runtime.sceneNames.Count; } }
 		public static bool isPlaying { get { return true; } }
 
 		static Application() { loadedLevel = -1; loadedLevelName = ""; }
@@ -31,13 +30,6 @@ namespace UnityEngine
 		{
 			AsyncOperation op = new AsyncOperation();
 			Runtime.RequestLoad(Runtime.sceneNames.IndexOf(name), name, op);
-			return op;
-		}
-
-		public static AsyncOperation LoadLevelAsync(int index)
-		{
-			AsyncOperation op = new AsyncOperation();
-			Runtime.RequestLoad(index, "#" + index, op);
 			return op;
 		}
 

@@ -34,17 +34,6 @@ namespace UnityEngine
 			set { sharedMaterial = value; own[0] = true; }
 		}
 
-		public Material[] materials
-		{
-			get
-			{
-				var result = new Material[shared.Length];
-				for (int i = 0; i < shared.Length; i++) result[i] = Instance(i);
-				return result;
-			}
-			set { sharedMaterials = value; for (int i = 0; i < own.Length; i++) own[i] = true; }
-		}
-
 		Material Instance(int i)
 		{
 			if (!own[i])
@@ -106,8 +95,6 @@ namespace UnityEngine
 
 	public class TextAsset : Object
 	{
-		public TextAsset() { text = ""; }
-		public TextAsset(string text) { this.text = text; }
 		public string text { get; set; }
 		public override string ToString() { return text; }
 	}
@@ -129,7 +116,6 @@ namespace UnityEngine
 		public float volume { get; set; }
 		public float pitch { get; set; }
 		public bool loop { get; set; }
-		public bool mute { get; set; }
 		[NonSerialized] public AudioClip lastPlayed;
 		[NonSerialized] public float lastPlayedVolume;
 		[NonSerialized] bool playing;
@@ -155,7 +141,6 @@ namespace UnityEngine
 		}
 
 		public void Stop() { playing = false; }
-		public void Pause() { playing = false; }
 
 		public void PlayOneShot(AudioClip clip) { PlayOneShot(clip, 1f); }
 
@@ -186,8 +171,6 @@ namespace UnityEngine
 
 		public ParticleSystem() { enableEmission = true; duration = 5f; emissionRate = 10f; loop = true; }
 
-		public bool isPlaying { get { return playing && (loop || Time.time - startedAt < duration); } }
 		public void Play() { playing = true; startedAt = Time.time; }
-		public void Stop() { playing = false; }
 	}
 }

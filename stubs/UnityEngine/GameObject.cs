@@ -13,8 +13,6 @@ namespace UnityEngine
 		string tagName = "Untagged";
 		int layerIndex;
 
-		public GameObject() : this("New Game Object") { }
-
 		public GameObject(string name)
 		{
 			this.name = name;
@@ -104,16 +102,6 @@ namespace UnityEngine
 			return null;
 		}
 
-		public T[] GetComponents<T>() { return Runtime.Cast<T>(GetComponents(typeof(T))); }
-
-		public Component[] GetComponents(Type type)
-		{
-			var list = new List<Component>();
-			foreach (Component c in components)
-				if (!c.isDestroyed && type.IsInstanceOfType(c)) list.Add(c);
-			return list.ToArray();
-		}
-
 		/// <summary>Depth first over this object and its descendants, active objects only.</summary>
 		public T GetComponentInChildren<T>() { return (T)(object)GetComponentInChildren(typeof(T)); }
 
@@ -122,8 +110,6 @@ namespace UnityEngine
 			Component[] found = GetComponentsInChildren(type, false);
 			return found.Length > 0 ? found[0] : null;
 		}
-
-		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
 
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return Runtime.Cast<T>(GetComponentsInChildren(typeof(T), includeInactive)); }
 
@@ -144,7 +130,6 @@ namespace UnityEngine
 		}
 
 		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver, false); }
-		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver, true); }
 		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options, false); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options) { SendMessage(methodName, value, options, true); }
 
@@ -155,10 +140,7 @@ namespace UnityEngine
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
 
-		public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver, false); }
-		public void BroadcastMessage(string methodName, object parameter) { BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver, true); }
 		public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, null, options, false); }
-		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) { BroadcastMessage(methodName, parameter, options, true); }
 
 		void BroadcastMessage(string methodName, object value, SendMessageOptions options, bool hasValue)
 		{
@@ -184,13 +166,6 @@ namespace UnityEngine
 			return list;
 		}
 
-		// The engine's old shortcut properties (GetComponent of that type).
-		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
-		public Renderer renderer { get { return GetComponent<Renderer>(); } }
-		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
-		public Collider collider { get { return GetComponent<Collider>(); } }
-		public Camera camera { get { return GetComponent<Camera>(); } }
-
 		/// <summary>The first active object with this tag, or null.</summary>
 		public static GameObject FindGameObjectWithTag(string tag)
 		{
@@ -198,7 +173,5 @@ namespace UnityEngine
 				if (!go.isDestroyed && go.tagName == tag && go.activeInHierarchy) return go;
 			return null;
 		}
-
-		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
 	}
 }

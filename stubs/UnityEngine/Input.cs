@@ -81,24 +81,12 @@ namespace UnityEngine
 
 		public static bool GetKey(KeyCode key) { return key == KeyCode.Mouse0 ? button : keys.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return key == KeyCode.Mouse0 ? GetMouseButtonDown(0) : keys.Contains(key) && !lastKeys.Contains(key); }
-		public static bool GetKeyUp(KeyCode key) { return key == KeyCode.Mouse0 ? GetMouseButtonUp(0) : !keys.Contains(key) && lastKeys.Contains(key); }
-
-		public static bool anyKeyDown
-		{
-			get
-			{
-				foreach (KeyCode k in keys) if (!lastKeys.Contains(k)) return true;
-				return GetMouseButtonDown(0);
-			}
-		}
 
 		public static Vector3 mousePosition { get { return mouse; } }
-		public static bool GetMouseButton(int button) { return button == 0 && Input.button; }
 		public static bool GetMouseButtonDown(int button) { return button == 0 && Input.button && !lastButton; }
 		public static bool GetMouseButtonUp(int button) { return button == 0 && !Input.button && lastButton; }
 
 		public static int touchCount { get { return current.Length; } }
 		public static Touch GetTouch(int index) { return current[index]; }
-		public static Touch[] touches { get { return (Touch[])current.Clone(); } }
 	}
 }

@@ -70,8 +70,6 @@ namespace UnityEngine
 
 	public sealed class WaitForEndOfFrame : YieldInstruction { }
 
-	public sealed class WaitForFixedUpdate : YieldInstruction { }
-
 	/// <summary>A running coroutine; yielding it waits until it ends.</summary>
 	public sealed class Coroutine : YieldInstruction
 	{
@@ -136,7 +134,6 @@ namespace UnityEngine
 	{
 		public bool isDone { get; internal set; }
 		public float progress { get; internal set; }
-		public int priority { get; set; }
 		/// <summary>While false the scene switch waits (progress stays at 0.9).</summary>
 		public bool allowSceneActivation { get; set; }
 

@@ -76,8 +76,6 @@ namespace UnityEngine
 
 		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
 
-		public static Object[] FindObjectsOfType(Type type) { return Runtime.FindActive(type, false); }
-
 		public static T[] FindObjectsOfType<T>() where T : Object
 		{
 			Object[] found = Runtime.FindActive(typeof(T), false);

@@ -74,7 +74,6 @@ namespace UnityEngine
 
 		/// <summary>Nothing sleeps here: contacts are reported whether or not the body is awake.</summary>
 		public void WakeUp() { }
-		public void Sleep() { }
 	}
 
 	public struct ContactPoint
@@ -91,7 +90,6 @@ namespace UnityEngine
 	{
 		public Collider collider { get; internal set; }
 		public GameObject gameObject { get { return ReferenceEquals(collider, null) ? null : collider.gameObject; } }
-		public Transform transform { get { return ReferenceEquals(collider, null) ? null : collider.transform; } }
 		public Rigidbody rigidbody { get; internal set; }
 		public ContactPoint[] contacts { get; internal set; }
 		public Vector3 relativeVelocity { get; internal set; }
@@ -103,8 +101,6 @@ namespace UnityEngine
 		public Vector3 point { get; internal set; }
 		public Vector3 normal { get; internal set; }
 		public float distance { get; internal set; }
-		public Transform transform { get { return ReferenceEquals(collider, null) ? null : collider.transform; } }
-		public Rigidbody rigidbody { get { return ReferenceEquals(collider, null) ? null : collider.attachedRigidbody; } }
 	}
 
 	/// <summary>A collider's shape in world space: a sphere, or a box oriented by rotation with half extents.</summary>
@@ -133,8 +129,6 @@ namespace UnityEngine
 
 	public static class Physics
 	{
-		public const int IgnoreRaycastLayer = 1 << 2;
-		public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
 		public const int AllLayers = ~0;
 
 		/// <summary>Enabled colliders on active objects, in the given layers, that touch the sphere.</summary>
@@ -151,24 +145,6 @@ namespace UnityEngine
 			}
 			return result.ToArray();
 		}
-
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo) { return Raycast(ray, out hitInfo, float.PositiveInfinity, DefaultRaycastLayers); }
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) { return Raycast(ray, out hitInfo, maxDistance, DefaultRaycastLayers); }
-
-		/// <summary>The nearest hit along the ray (a ray starting inside a collider does not hit it).</summary>
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask)
-		{
-			RaycastHit[] hits = RaycastAll(ray, maxDistance, layerMask);
-			hitInfo = default(RaycastHit);
-			if (hits.Length == 0) return false;
-			hitInfo = hits[0];
-			foreach (RaycastHit h in hits)
-				if (h.distance < hitInfo.distance) hitInfo = h;
-			return true;
-		}
-
-		public static RaycastHit[] RaycastAll(Ray ray) { return RaycastAll(ray, float.PositiveInfinity, DefaultRaycastLayers); }
-		public static RaycastHit[] RaycastAll(Ray ray, float maxDistance) { return RaycastAll(ray, maxDistance, DefaultRaycastLayers); }
 
 		public static RaycastHit[] RaycastAll(Ray ray, float maxDistance, int layerMask)
 		{

@@ -41,15 +41,11 @@ namespace UnityEngine
 		public Vector3 lossyScale { get { return parentT == null ? lscale : Vector3.Scale(parentT.lossyScale, lscale); } }
 
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-		public Vector3 localEulerAngles { get { return lrot.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
 
 		public Vector3 right { get { return rotation * Vector3.right; } }
-		public Vector3 up { get { return rotation * Vector3.up; } }
 		public Vector3 forward { get { return rotation * Vector3.forward; } }
 
 		public Transform parent { get { return parentT; } set { SetParent(value, true); } }
-
-		public void SetParent(Transform parent) { SetParent(parent, true); }
 
 		/// <summary>Re-parents; with worldPositionStays the world position, rotation and scale are kept.</summary>
 		public void SetParent(Transform parent, bool worldPositionStays)
@@ -75,7 +71,6 @@ namespace UnityEngine
 
 		public Transform root { get { Transform t = this; while (t.parentT != null) t = t.parentT; return t; } }
 		public int childCount { get { return children.Count; } }
-		public Transform GetChild(int index) { return children[index]; }
 
 		/// <summary>The child of that name; a path such as "a/b" goes down several levels.</summary>
 		public Transform Find(string name)
@@ -90,11 +85,6 @@ namespace UnityEngine
 				current = next;
 			}
 			return current;
-		}
-
-		public void DetachChildren()
-		{
-			foreach (Transform child in children.ToArray()) child.SetParent(null, true);
 		}
 
 		public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
@@ -112,23 +102,11 @@ namespace UnityEngine
 		}
 
 		public Vector3 TransformDirection(Vector3 direction) { return rotation * direction; }
-		public Vector3 InverseTransformDirection(Vector3 direction) { return Quaternion.Inverse(rotation) * direction; }
-
-		public void Translate(Vector3 translation) { Translate(translation, Space.Self); }
 
 		/// <summary>Space.Self moves along the transform's own axes (rotation only, not scale).</summary>
 		public void Translate(Vector3 translation, Space relativeTo)
 		{
 			position += relativeTo == Space.World ? translation : TransformDirection(translation);
-		}
-
-		public void Rotate(Vector3 eulerAngles) { Rotate(eulerAngles, Space.Self); }
-
-		public void Rotate(Vector3 eulerAngles, Space relativeTo)
-		{
-			Quaternion q = Quaternion.Euler(eulerAngles);
-			if (relativeTo == Space.Self) localRotation = lrot * q;
-			else rotation = q * rotation;
 		}
 
 		public void Rotate(Vector3 axis, float angle) { Rotate(axis, angle, Space.Self); }
