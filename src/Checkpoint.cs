@@ -379,7 +379,7 @@ public class Checkpoint : GameScript
             vfxStart.gameObject.SetActive(true);
         }
         
-		yield return new WaitForSeconds(vfxStart.frameDelay*vfxEnd.sources.Length);
+		yield return new WaitForSeconds(vfxStart.frameDelay*vfxStart.sources.Length);
 
         vfxMid.gameObject.SetActive(true);
         vfxStart.gameObject.SetActive(false);

@@ -515,6 +515,23 @@ public class CheckpointTests : LevelPlay
 	}
 }
 
+public class CheckpointEffectTests : LevelPlay
+{
+	[Fact]
+	public void ChargingShowsTheStartEffectForItsOwnFramesThenTheMidEffect()
+	{
+		Level();
+		Checkpoint checkpoint = UnityEngine.Object.FindObjectOfType<Checkpoint>();
+		// The start effect has 2 frames of 0.1 s, the end effect 10.
+		checkpoint.vfxEnd.sources = new Vector4[10];
+		Jump();
+		Assert.True(SpinUntil(() => checkpoint.vfxStart.gameObject.activeSelf));
+		Assert.True(SpinUntil(() => checkpoint.vfxMid.gameObject.activeSelf, 0.4f));
+		Assert.False(checkpoint.vfxStart.gameObject.activeSelf);
+		Assert.False(checkpoint.fullyCharged);
+	}
+}
+
 public class PauseAndTimerTests : LevelPlay
 {
 	[Fact]
