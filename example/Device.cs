@@ -1,3 +1,4 @@
+using System;
 using UnityEngine;
 
 /// <summary>
@@ -37,6 +38,17 @@ public static class Device
 		EngineHost.Step();
 	}
 
+	/// <summary>Holds a key down, one frame a step, until done or maxSeconds have passed.</summary>
+	public static bool HoldUntil(KeyCode key, Func<bool> done, float maxSeconds)
+	{
+		EngineHost.SetKey(key, true);
+		for (int i = 0; i < maxSeconds * 60 && !done(); i++)
+			EngineHost.Step();
+		EngineHost.SetKey(key, false);
+		EngineHost.Step();
+		return done();
+	}
+
 	/// <summary>A drag along an arc around a centre on the screen, one step a frame.</summary>
 	public static void Drag(Vector2 centre, float radius, float fromDegrees, float toDegrees, int steps)
 	{
@@ -50,6 +62,13 @@ public static class Device
 		}
 		EngineHost.SetMouse(position, false);
 		EngineHost.Step();
+	}
+
+	/// <summary>The main menu's five stage buttons.</summary>
+	public static UIButton[] StageButtons()
+	{
+		MainMenu menu = MainMenu.Instance;
+		return new[] { menu.stageOneButton, menu.stageTwoButton, menu.stageThreeButton, menu.stageFourButton, menu.stageFiveButton };
 	}
 
 	/// <summary>Where the controller wheel is on the screen.</summary>

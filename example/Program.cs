@@ -22,9 +22,9 @@ public static class Program
 
 		Press(MainMenu.Instance, "OnStartButtonClicked");
 		Wait(0.5f);
-		Console.WriteLine("Stage buttons enabled: " + string.Join(" ", Array.ConvertAll(StageButtons(), b => b.isEnabled ? "on" : "off")));
+		Console.WriteLine("Stage buttons enabled: " + string.Join(" ", Array.ConvertAll(Device.StageButtons(), b => b.isEnabled ? "on" : "off")));
 		Console.WriteLine("> click stage 1");
-		Device.Click(StageButtons()[0]);
+		Device.Click(Device.StageButtons()[0]);
 		Console.WriteLine("Cutscene playing: " + CinematicsMenu.Instance.cutsceneActive);
 		Wait(4.5f);
 
@@ -41,22 +41,13 @@ public static class Program
 		Console.WriteLine("Player on " + Player.Instance.parentGear.name);
 
 		Console.WriteLine("> hold Up arrow");
-		EngineHost.SetKey(KeyCode.UpArrow, true);
-		for (int i = 0; i < 40 && !ScoreBreakdownScreen.Instance.gameObject.activeSelf; i++)
-			Wait(0.25f);
-		EngineHost.SetKey(KeyCode.UpArrow, false);
+		Device.HoldUntil(KeyCode.UpArrow, () => ScoreBreakdownScreen.Instance.gameObject.activeSelf, 10);
 		Hud();
 
 		ScoreBreakdownScreen breakdown = ScoreBreakdownScreen.Instance;
 		int stars = breakdown.star3.gameObject.activeSelf ? 3 : breakdown.star2.gameObject.activeSelf ? 2 : 1;
 		Console.WriteLine("Score breakdown: " + breakdown.levelName.text + ", total " + breakdown.totalLabel.text + ", high score " + breakdown.highScoreLabel.text + ", stars " + stars);
 		PrintKeys("1a_tintoy1", "1a_tintoyStars1", "1aTinToy", "watts");
-	}
-
-	static UIButton[] StageButtons()
-	{
-		MainMenu menu = MainMenu.Instance;
-		return new[] { menu.stageOneButton, menu.stageTwoButton, menu.stageThreeButton, menu.stageFourButton, menu.stageFiveButton };
 	}
 
 	static void Wait(float seconds)

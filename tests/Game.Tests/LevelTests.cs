@@ -26,12 +26,7 @@ public abstract class LevelPlay : Play
 
 	protected static bool SpinUntil(Func<bool> done, float max = 10)
 	{
-		EngineHost.SetKey(KeyCode.UpArrow, true);
-		for (int i = 0; i < max * 60 && !done(); i++)
-			EngineHost.Step();
-		EngineHost.SetKey(KeyCode.UpArrow, false);
-		EngineHost.Step();
-		return done();
+		return Device.HoldUntil(KeyCode.UpArrow, done, max);
 	}
 
 	protected static void Finish()

@@ -16,12 +16,6 @@ public abstract class MenuPlay : Play
 
 	protected static bool CameraAt(Transform panel) { return CameraAt(MainMenu.Instance.nguiCamera, panel); }
 
-	protected static UIButton[] StageButtons()
-	{
-		MainMenu menu = MainMenu.Instance;
-		return new[] { menu.stageOneButton, menu.stageTwoButton, menu.stageThreeButton, menu.stageFourButton, menu.stageFiveButton };
-	}
-
 	protected static void StartGame()
 	{
 		Device.Press(MainMenu.Instance, "OnStartButtonClicked");
@@ -63,7 +57,7 @@ public class MainMenuTests : MenuPlay
 		StartGame();
 		Assert.False(MainMenu.Instance.mainMenuPanel.gameObject.activeSelf);
 		Assert.True(CameraAt(MainMenu.Instance.stagePanel));
-		Assert.Equal(new[] { true, true, false, true, false }, System.Array.ConvertAll(StageButtons(), b => b.isEnabled));
+		Assert.Equal(new[] { true, true, false, true, false }, System.Array.ConvertAll(Device.StageButtons(), b => b.isEnabled));
 		// A tap on the locked third stage does nothing.
 		Device.Tap(new Vector2(400, 240));
 		Assert.False(CinematicsMenu.Instance.cutsceneActive);
@@ -72,7 +66,7 @@ public class MainMenuTests : MenuPlay
 		Key("UnlockAllCode", 1);
 		Load("Menu");
 		StartGame();
-		Assert.All(StageButtons(), b => Assert.True(b.isEnabled));
+		Assert.All(Device.StageButtons(), b => Assert.True(b.isEnabled));
 	}
 
 	[Fact]
@@ -258,7 +252,7 @@ public class LevelSelectTests : MenuPlay
 			{
 				Load("Menu");
 				StartGame();
-				Device.Click(StageButtons()[stage]);
+				Device.Click(Device.StageButtons()[stage]);
 				StageSelect select = StageSelect.Instance;
 				Device.Press(Slots(levels.Length > 3 ? select.levelPanel2 : select.levelPanel), handlers[i]);
 				Assert.Equal(levels[i].sceneName, Application.loadedLevelName);
