@@ -38,6 +38,15 @@ public static class Device
 		EngineHost.Step();
 	}
 
+	/// <summary>A press held still at one place on the screen.</summary>
+	public static void Hold(Vector2 position, float seconds)
+	{
+		EngineHost.SetMouse(position, true);
+		EngineHost.Run(seconds);
+		EngineHost.SetMouse(position, false);
+		EngineHost.Step();
+	}
+
 	/// <summary>Holds a key down, one frame a step, until done or maxSeconds have passed.</summary>
 	public static bool HoldUntil(KeyCode key, Func<bool> done, float maxSeconds)
 	{

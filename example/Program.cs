@@ -5,7 +5,8 @@ using UnityEngine;
 /// The start. It does the engine's part: loads the first scene, steps frames and feeds input as a
 /// device would (menu buttons by their handler message to the button's target, as a button does in
 /// a scene; play by mouse through the UI camera, and keys), then prints what happens over one
-/// session from the splash through the menu into the first level, ending with its score and stars.
+/// session from the splash through the menu into the first level and its tutorial, ending with its
+/// score and stars.
 /// </summary>
 public static class Program
 {
@@ -29,15 +30,24 @@ public static class Program
 		Wait(4.5f);
 
 		Hud();
+		Wait(1);
+		TutorialStep();
 		Vector3 before = Player.Instance.transform.position;
-		Console.WriteLine("> drag on the controller");
-		Device.Drag(Device.Wheel(), 60, 90, 30, 6);
-		Wait(0.5f);
-		Console.WriteLine("Drag on the controller moved the player from " + before + " to " + Player.Instance.transform.position);
+		Console.WriteLine("> drag clockwise on the controller");
+		Device.Drag(Device.Wheel(), 60, 90, -30, 6);
+		Console.WriteLine("The drag moved the player from " + before + " to " + Player.Instance.transform.position);
+		TutorialStep();
+		Console.WriteLine("> drag counterclockwise on the controller");
+		Device.Drag(Device.Wheel(), 60, -30, 90, 6);
+		TutorialStep();
+		Console.WriteLine("> hold still on the controller");
+		Device.Hold(Device.Wheel(), 0.3f);
+		TutorialStep();
 
 		Console.WriteLine("> tap on empty space");
 		Device.Tap(new Vector2(100, 400));
 		Wait(1.5f);
+		TutorialStep();
 		Console.WriteLine("Player on " + Player.Instance.parentGear.name);
 
 		Console.WriteLine("> hold Up arrow");
@@ -69,6 +79,13 @@ public static class Program
 	static void Hud()
 	{
 		Console.WriteLine("HUD: lives " + HealthIndicator.Instance.numLivesLabel.text + ", watts " + PickupManager.Instance.wattLabel.text + ", time " + TimeLabel.Instance.timeLabel.text);
+	}
+
+	static void TutorialStep()
+	{
+		Tutorial tutorial = Tutorial.Instance;
+		string step = tutorial.clockwise ? "clockwise" : tutorial.counterclockwise ? "counterclockwise" : tutorial.stop ? "stop" : tutorial.jump ? "jump" : "done";
+		Console.WriteLine("Tutorial step: " + step + ", popup " + (tutorial.popupBackground.gameObject.activeSelf ? "shown" : "hidden"));
 	}
 
 	static void PrintKeys(params string[] keys)

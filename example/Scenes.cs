@@ -22,7 +22,8 @@ public static class Scenes
 
 	/// <summary>
 	/// Registers the scenes in build order: the splash, the menu, every level, the credits and the
-	/// store. Levels are all built alike.
+	/// store. Levels are built alike; the first, "1a_tintoy", also holds the tutorial that teaches
+	/// the controls.
 	/// </summary>
 	public static void Register()
 	{
@@ -30,7 +31,7 @@ public static class Scenes
 		EngineHost.RegisterScene("Menu", BuildMenu);
 		foreach (Level[] stage in StageLevels)
 			foreach (Level level in stage)
-				EngineHost.RegisterScene(level.sceneName, () => BuildLevel(false));
+				EngineHost.RegisterScene(level.sceneName, () => BuildLevel(level.sceneName == "1a_tintoy"));
 		EngineHost.RegisterScene("Credits", BuildCredits);
 		EngineHost.RegisterScene("Store", BuildStoreScene);
 	}
@@ -185,6 +186,11 @@ public static class Scenes
 	{
 		UICamera("UI Root", true);
 		Add<SplashScreen>(Obj("Splash"));
+
+		// The in-app manager keeps itself across loads, so it lives in the scene loaded once.
+		IapManager iap = Add<IapManager>(Obj("IapManager"));
+		iap.publicKey = "placeholder-key";
+		iap.productSkus = new[] { "watts_small", "watts_large" };
 	}
 
 	// ---------------------------------------------------------------- menu
@@ -344,9 +350,6 @@ public static class Scenes
 		unlock.levels = levels.ToArray();
 
 		Store(root, nguiCamera, click);
-		IapManager iap = Add<IapManager>(Obj("IapManager"));
-		iap.publicKey = "placeholder-key";
-		iap.productSkus = new[] { "watts_small", "watts_large" };
 	}
 
 	static UIButton[] LevelButtons(GameObject panel, int count, out StageSelect.StarButtonSet[] stars)

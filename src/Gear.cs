@@ -108,7 +108,7 @@ public class Gear : GameScript, Resettable
 		angularVelocity = -1.0f * otherGear.angularVelocity * otherGear.numCogs / this.numCogs;
 	}
 
-	public void Reset()
+	public virtual void Reset()
 	{
 	}
 }

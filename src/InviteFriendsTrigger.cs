@@ -35,6 +35,7 @@ public class InviteFriendsTrigger : NGUIClickTrigger
 
     private void FacebookLogin()
     {
+        FacebookManager.preLoginSucceededEvent -= FacebookLogin;
         var accessToken = FacebookAndroid.getAccessToken();
         var isValid = FacebookAndroid.isSessionValid();
         if (isValid)
@@ -44,10 +45,15 @@ public class InviteFriendsTrigger : NGUIClickTrigger
             // flow here, with no dialog shown.
             FacebookAndroid.reauthorizeWithPublishPermissions(permissions, FacebookSessionDefaultAudience.OnlyMe);
         }
+        else
+        {
+            StopListening();
+        }
     }
 
     private void FacebookReauth()
     {
+        FacebookManager.reauthorizationSucceededEvent -= FacebookReauth;
         Debug.Log("Reauthentication succeeded!");
 
         // Copies the session token into Facebook.instance before the request dialog opens.
@@ -65,17 +71,32 @@ public class InviteFriendsTrigger : NGUIClickTrigger
         dict["message"] = "Inviting Friends";
         dict["title"] = "Axle App Invite";
         dict["app_id"] = APP_ID;
-        // The dialog result arrives through DialogSuccess or DialogFailure, which only log it.
+        // The dialog result arrives through DialogSuccess or DialogFailure, which log it and end
+        // the flow.
         FacebookAndroid.showDialog("apprequests", dict);
     }
 
     void DialogSuccess(string msg)
     {
+        StopListening();
         Debug.Log("Dialog Success! Message: " + msg);
     }
 
     void DialogFailure(string msg)
     {
+        StopListening();
         Debug.Log("Dialog Failure! Error: " + msg);
+    }
+
+    /// <summary>
+    /// The flow has ended: this click's handlers come off, so the next click and the other
+    /// triggers' logins do not run it again.
+    /// </summary>
+    private void StopListening()
+    {
+        FacebookManager.preLoginSucceededEvent -= FacebookLogin;
+        FacebookManager.reauthorizationSucceededEvent -= FacebookReauth;
+        FacebookManager.dialogCompletedWithUrlEvent -= DialogSuccess;
+        FacebookManager.dialogFailedEvent -= DialogFailure;
     }
 }

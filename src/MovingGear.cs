@@ -19,6 +19,8 @@ public class MovingGear : Gear
 	protected Vector3 resetPosition;
 	protected Quaternion resetRotation;
 	protected float resetAngularVelocity;
+	protected Gear resetParentGear;
+	protected Transform resetTransformParent;
 
 	// Use this for initialization
 	void Start ()
@@ -31,6 +33,20 @@ public class MovingGear : Gear
 		resetPosition = transform.position;
 		resetRotation = transform.rotation;
 		resetAngularVelocity = angularVelocity;
+		resetParentGear = parentGear;
+		resetTransformParent = transform.parent;
+	}
+
+	/// <summary>
+	/// Puts the gear back where it started, with its start parent, spin and orbit (respawn).
+	/// </summary>
+	public override void Reset()
+	{
+		transform.parent = resetTransformParent;
+		parentGear = resetParentGear;
+		transform.position = resetPosition;
+		transform.rotation = resetRotation;
+		angularVelocity = resetAngularVelocity;
 	}
 	
 	void FixedUpdate ()

@@ -822,6 +822,10 @@ public class Player : GameScript, Resettable {
             o.Reset();
         }
 
+        foreach (MovingGear g in GameObject.FindObjectsOfType<MovingGear>()) {
+            g.Reset();
+        }
+
         // Clears jump state so the next collision binds normally from the respawn point.
         targetParent = null;
         previousParent = null;

@@ -38,6 +38,7 @@ public class PostScoreTrigger : NGUIClickTrigger
 
     private void FacebookLogin()
     {
+        StopListening();
         Debug.Log("FACEBOOK LOGIN SUCCEEDED!");
         var isValid = FacebookAndroid.isSessionValid();
         if (isValid)
@@ -50,7 +51,18 @@ public class PostScoreTrigger : NGUIClickTrigger
 
     private void FacebookLoginFailed(string error)
     {
+        StopListening();
         Debug.Log("Facebook login failed with error: " + error);
+    }
+
+    /// <summary>
+    /// The login has answered this click: its handlers come off, so the next click and the other
+    /// triggers' logins do not run this flow again.
+    /// </summary>
+    private void StopListening()
+    {
+        FacebookManager.preLoginSucceededEvent -= FacebookLogin;
+        FacebookManager.loginFailedEvent -= FacebookLoginFailed;
     }
 
     protected void OnAccessTokenRetrieved(string accessToken)

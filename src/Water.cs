@@ -42,6 +42,8 @@ public class Water : GameScript
 	void Start()
 	{
 		player = (Player)Globals.GetVariable("Player");
+		// A new level starts above water, whatever the last one left in the shared flag.
+		underwater = false;
 		
 		if (jumpSlowFactor < 0.0f)
 		{

@@ -12,7 +12,7 @@ public abstract class LevelPlay : Play
 {
 	protected static Player P { get { return Player.Instance; } }
 
-	protected static void Level(string scene = "1a_tintoy")
+	protected static void Level(string scene = "1b_musicbox")
 	{
 		Load(scene);
 		EngineHost.Run(0.5f);
@@ -33,14 +33,6 @@ public abstract class LevelPlay : Play
 	{
 		Jump();
 		Assert.True(SpinUntil(() => ScoreBreakdownScreen.Instance.gameObject.activeSelf));
-	}
-
-	protected static void Hold(Vector2 position, float seconds)
-	{
-		EngineHost.SetMouse(position, true);
-		EngineHost.Run(seconds);
-		EngineHost.SetMouse(position, false);
-		EngineHost.Step();
 	}
 
 	protected static T Thing<T>(string name, float x, float y, float radius, bool trigger = false) where T : Component
@@ -76,7 +68,7 @@ public class LevelStartTests : LevelPlay
 		EncryptedPlayerPrefs.SetInt("numLives", 0);
 		EncryptedPlayerPrefs.SetInt("numShields", 2);
 		EncryptedPlayerPrefs.SetInt("ControlLeft", 1);
-		Load("1a_tintoy");
+		Load("1b_musicbox");
 
 		HealthIndicator hud = HealthIndicator.Instance;
 		Assert.Equal(3, EncryptedPlayerPrefs.GetInt("numLives"));
@@ -98,8 +90,7 @@ public class LevelStartTests : LevelPlay
 	[Fact]
 	public void TutorialStepsAdvanceAsThePlayerDoesThem()
 	{
-		EngineHost.RegisterScene("Tutorial", () => Scenes.BuildLevel(true));
-		Level("Tutorial");
+		Level("1a_tintoy");
 		Tutorial tutorial = Tutorial.Instance;
 		Assert.False(TimeLabel.Instance.timeLabel.gameObject.activeSelf);
 		Assert.False(P.jumpEnabled);
@@ -111,7 +102,7 @@ public class LevelStartTests : LevelPlay
 		Assert.True(tutorial.counterclockwise && !tutorial.clockwise);
 		Device.Drag(wheel, 60, -30, 90, 6);
 		Assert.True(tutorial.stop && !tutorial.counterclockwise);
-		Hold(wheel, 0.3f);
+		Device.Hold(wheel, 0.3f);
 		Assert.True(tutorial.jump && !tutorial.stop && P.jumpEnabled);
 
 		SpinUntil(() => P.transform.position.y > 1.99f);
@@ -151,7 +142,7 @@ public class SpinAndJumpTests : LevelPlay
 		Assert.True(flick < 0 && P.AngularVelocity > 0);
 		EngineHost.Run(0.5f);
 		Assert.True(Controller.Instance.AngularVelocity > flick && Controller.Instance.AngularVelocity < 0);
-		Hold(wheel, 0.3f);
+		Device.Hold(wheel, 0.3f);
 		Assert.Equal(0, Controller.Instance.AngularVelocity);
 		Assert.Equal(0, P.AngularVelocity);
 
@@ -315,10 +306,14 @@ public class HazardTests : LevelPlay
 	[Fact]
 	public void WaterSlowsSpinAndJumpWhileInside()
 	{
+		// A level left while under water leaves the next level's water working.
 		Level();
 		Thing<Water>("Water", 0, 2, 0.3f);
 		EngineHost.Run(0.1f);
 		Assert.True(Water.Underwater);
+		Level();
+		Thing<Water>("Water", 0, 2, 0.3f);
+		EngineHost.Run(0.1f);
 		Assert.Equal(72, P.maxAngularVelocity);
 		Assert.Equal(2, P.jumpSpeed);
 		SpinUntil(() => !Water.Underwater, 3);
@@ -370,6 +365,37 @@ public class HazardTests : LevelPlay
 		EngineHost.Run(0.5f);
 		Assert.NotEqual(bound, moving.transform.position);
 		Assert.Equal(2, moving.transform.position.magnitude, 3);
+
+		// A respawn puts it back where it started, unbound, and it orbits from there.
+		P.TakeDamage(3);
+		EngineHost.Run(3.1f);
+		Assert.True(P.Alive);
+		Assert.Null(moving.transform.parent);
+		Assert.Equal(first, moving.parentGear);
+		Assert.Equal(2.4f, moving.transform.position.magnitude, 3);
+	}
+
+	[Fact]
+	public void CogsThePlayerTouchesCrumbleAndLeaveTheirGear()
+	{
+		EngineHost.LoadScene("1b_musicbox");
+		Gear gear = Named<Gear>("Gear1");
+		gear.cogsDisintegrate = true;
+		gear.disintegratingCog = Scenes.Prefab("Cog");
+		SphereCollider sphere = Scenes.Add<SphereCollider>(gear.disintegratingCog);
+		sphere.radius = 0.2f;
+		sphere.isTrigger = true;
+		Scenes.Add<DisintegratingCog>(gear.disintegratingCog);
+
+		// The cog under the player (90 degrees) crumbles after its delay.
+		EngineHost.Run(0.3f);
+		Assert.Equal(12, gear.cogs.Count);
+		EngineHost.Run(0.4f);
+		Assert.DoesNotContain(90f, gear.cogs);
+		Assert.Equal(11, gear.GetComponentsInChildren<DisintegratingCog>(false).Length);
+
+		Assert.True(SpinUntil(() => gear.cogs.Count == 0, 4));
+		Assert.Empty(gear.GetComponentsInChildren<DisintegratingCog>(false));
 	}
 }
 
@@ -430,7 +456,7 @@ public class DeathTests : LevelPlay
 		Assert.Equal(0, Time.timeScale);
 		Device.Press(GameOverScreen.Instance, "OnReplayButtonClicked");
 		EngineHost.Step();
-		Assert.Equal("1a_tintoy", Application.loadedLevelName);
+		Assert.Equal("1b_musicbox", Application.loadedLevelName);
 		Assert.Equal(1, Time.timeScale);
 		Assert.Equal(3, EncryptedPlayerPrefs.GetInt("numLives"));
 	}
@@ -440,7 +466,7 @@ public class DeathTests : LevelPlay
 	{
 		MovingObject wall = null;
 		GameObject explosion = null;
-		EngineHost.LoadScene("1a_tintoy");
+		EngineHost.LoadScene("1b_musicbox");
 		EngineHost.BuildScene(() =>
 		{
 			wall = Scenes.Add<MovingObject>(Scenes.Obj("MovingWall", null, 10, 0));
@@ -552,7 +578,7 @@ public class PauseAndTimerTests : LevelPlay
 		Device.Key(KeyCode.Escape);
 		Assert.False(pause.areyousurePanel.gameObject.activeSelf);
 		Assert.True(pause.pausedPanel.gameObject.activeSelf);
-		Assert.Equal("1a_tintoy", Application.loadedLevelName);
+		Assert.Equal("1b_musicbox", Application.loadedLevelName);
 
 		Device.Press(pause, "OnMenuButtonClicked");
 		Device.Press(AreYouSureScreen.Instance, "OnYesButtonClicked");
@@ -603,9 +629,9 @@ public class FinishTests : LevelPlay
 		Assert.Equal("20", breakdown.highScoreLabel.text);
 		Assert.True(breakdown.star2.gameObject.activeSelf && !breakdown.star3.gameObject.activeSelf && breakdown.noStar3.gameObject.activeSelf);
 		Assert.False(InputManager.Instance.enabled);
-		Assert.Equal(20, EncryptedPlayerPrefs.GetInt("1a_tintoy1"));
-		Assert.Equal(2, EncryptedPlayerPrefs.GetInt("1a_tintoyStars1"));
-		Assert.Equal(1, EncryptedPlayerPrefs.GetInt("1aTinToy"));
+		Assert.Equal(20, EncryptedPlayerPrefs.GetInt("1b_musicbox1"));
+		Assert.Equal(2, EncryptedPlayerPrefs.GetInt("1b_musicboxStars1"));
+		Assert.Equal(1, EncryptedPlayerPrefs.GetInt("1bMusicBox"));
 		Assert.Equal(105, EncryptedPlayerPrefs.GetInt("watts"));
 		Assert.Equal("105", WattManager.Instance.totalWattsLabels[0].text);
 
@@ -616,17 +642,17 @@ public class FinishTests : LevelPlay
 		Assert.Equal("20", complete.score1.text);
 		Assert.True(complete.score1Star2.gameObject.activeSelf && !complete.score1Star3.gameObject.activeSelf);
 		Device.Press(complete, "OnNextLevelButtonClicked");
-		Assert.Equal("1b_musicbox", Application.loadedLevelName);
+		Assert.Equal("1d_carousel", Application.loadedLevelName);
 		Assert.Equal(1, Time.timeScale);
 
 		Load("Menu");
-		Assert.Equal("1bMusicBox", LevelUnlockScreen.Instance.sprite.spriteName);
+		Assert.Equal("1cCarousel", LevelUnlockScreen.Instance.sprite.spriteName);
 		EngineHost.Run(3.5f);
 		EncryptedPlayerPrefs.SetInt("openedStage0", 1);
 		Device.Press(MainMenu.Instance, "OnStartButtonClicked");
 		Device.Click(MainMenu.Instance.stageOneButton);
-		Assert.True(StageSelect.Instance.panel1LevelButtons[1].isEnabled);
-		Assert.Equal("scorestar", StageSelect.Instance.panel1Stars[0].stars[1].spriteName);
+		Assert.True(StageSelect.Instance.panel1LevelButtons[2].isEnabled);
+		Assert.Equal("scorestar", StageSelect.Instance.panel1Stars[1].stars[1].spriteName);
 	}
 
 	[Fact]
@@ -636,8 +662,8 @@ public class FinishTests : LevelPlay
 		int[] earlierStars = { 3, 3, 3, 1, 1 };
 		for (int i = 0; i < 5; i++)
 		{
-			EncryptedPlayerPrefs.SetInt("1a_tintoy" + (i + 1), earlier[i]);
-			EncryptedPlayerPrefs.SetInt("1a_tintoyStars" + (i + 1), earlierStars[i]);
+			EncryptedPlayerPrefs.SetInt("1b_musicbox" + (i + 1), earlier[i]);
+			EncryptedPlayerPrefs.SetInt("1b_musicboxStars" + (i + 1), earlierStars[i]);
 		}
 		Level();
 		EngineHost.Run(1);
@@ -651,8 +677,8 @@ public class FinishTests : LevelPlay
 		LevelCompleteScreen complete = LevelCompleteScreen.Instance;
 		for (int i = 0; i < 5; i++)
 		{
-			Assert.Equal(expected[i], EncryptedPlayerPrefs.GetInt("1a_tintoy" + (i + 1)));
-			Assert.Equal(stars[i], EncryptedPlayerPrefs.GetInt("1a_tintoyStars" + (i + 1)));
+			Assert.Equal(expected[i], EncryptedPlayerPrefs.GetInt("1b_musicbox" + (i + 1)));
+			Assert.Equal(stars[i], EncryptedPlayerPrefs.GetInt("1b_musicboxStars" + (i + 1)));
 			Assert.Equal(expected[i].ToString(), complete.scores[i].text);
 			Assert.Equal(stars[i] == 3, complete.stars[i][2].gameObject.activeSelf);
 			Assert.Equal(stars[i] < 3, complete.noStars[i][2].gameObject.activeSelf);
@@ -732,16 +758,20 @@ public class CutsceneAndSharingTests : LevelPlay
 		Console.SetOut(output);
 		try
 		{
+			// Each click runs its own flow once, whatever was clicked before it.
+			Device.Click(Named<UIButton>("PostScoreButton"));
 			Device.Click(Named<UIButton>("PostScoreButton"));
 			Device.Click(Named<UIButton>("InviteButton"));
+			Device.Click(Named<UIButton>("PostScoreButton"));
 		}
 		finally
 		{
 			Console.SetOut(console);
 			EngineHost.LogToConsole = false;
 		}
-		Assert.Contains("graph request POST me/scores?score=20&", output.ToString());
-		Assert.Contains("Reauthentication succeeded!", output.ToString());
-		Assert.Contains("Dialog Success! Message: fbconnect://success?dialog=apprequests", output.ToString());
+		string log = output.ToString();
+		Assert.Equal(3, log.Split("graph request POST me/scores?score=20&").Length - 1);
+		Assert.Equal(1, log.Split("Reauthentication succeeded!").Length - 1);
+		Assert.Equal(1, log.Split("Dialog Success! Message: fbconnect://success?dialog=apprequests").Length - 1);
 	}
 }

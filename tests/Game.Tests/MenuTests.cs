@@ -37,6 +37,10 @@ public class SplashMenuTests : MenuPlay
 		Assert.Equal("Splash", Application.loadedLevelName);
 		Wait(0.2f);
 		Assert.Equal("Menu", Application.loadedLevelName);
+		// The in-app manager from the splash serves every later Menu: none is made twice.
+		Load("Menu");
+		Assert.True(IapManager.Instance != null);
+		Assert.Empty(EngineHost.Errors);
 
 		Load("Splash");
 		EngineHost.BuildScene(() => Scenes.Add<LoadScene>(Scenes.Obj("Starter")));

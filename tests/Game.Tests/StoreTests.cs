@@ -14,6 +14,7 @@ public abstract class StorePlay : Play
 	protected static void OpenStoreFromMenu(int watts)
 	{
 		EncryptedPlayerPrefs.SetInt("watts", watts);
+		Load("Splash");
 		Load("Menu");
 		EngineHost.Run(0.2f);
 		Device.Press(UnityEngine.Object.FindObjectOfType<StoreButton>(), "OnClick");
@@ -391,7 +392,7 @@ public class StoreLevelTests : StorePlay
 	static void Level(int watts)
 	{
 		EncryptedPlayerPrefs.SetInt("watts", watts);
-		Load("1a_tintoy");
+		Load("1b_musicbox");
 		EngineHost.Run(1.1f);
 	}
 
