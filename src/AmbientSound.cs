@@ -33,6 +33,8 @@ public class AmbientSound : MonoBehaviour
 		if(StopTrigger && StopTrigger.fullyCharged)
 		{
 			StopAllCoroutines();
+			if(audio)
+				audio.Stop();
 			enabled = false;
 		}
 		

@@ -29,9 +29,8 @@ public class AnimatedSprite : GameScript
             frames[i].Source = new Rect(sources[i].x, sources[i].y, sources[i].z, sources[i].w);
         }
         
-        currentFrame = 0;
-        // NextFrame advances before drawing, so the first frame shown is index 1, or index 0 when
-        // there is only one frame.
+        // NextFrame advances before drawing, so the first frame shown is index 0.
+        currentFrame = -1;
         NextFrame();
 
 		startTime = CurrentTime;

@@ -81,10 +81,11 @@ public class AreYouSureScreen : MonoBehaviour {
     /// </summary>
     public void OnBackButtonClicked()
     {
-        // Cancels the pending menu or replay choice and goes from the confirmation panel back to
-        // the pause panel. Time scale stays as the pause left it.
+        // Cancels the pending menu, replay or store choice and goes from the confirmation panel
+        // back to the pause panel. Time scale stays as the pause left it.
         PauseScreen.Instance.replayCheck = false;
         PauseScreen.Instance.menuCheck = false;
+        PauseScreen.Instance.storeCheck = false;
         InputManager.Instance.areyousure = false;
         
         NGUITools.SetActive(PauseScreen.Instance.areyousurePanel.gameObject, false);

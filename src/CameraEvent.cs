@@ -42,7 +42,8 @@ public class CameraEvent {
 	
 	/// <summary>Resets the event to prepare it to restart.</summary>
 	public virtual void Reset() {
-		// Only the pause flag is cleared here; the manager calls this before dropping an event.
+		// Clears the pause and finished flags; the manager calls this before dropping an event.
 		isPaused = false;
+		isFinished = false;
 	}
 }

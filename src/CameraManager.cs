@@ -16,7 +16,7 @@ public class CameraManager : GameScript, Resettable {
 	
 	/// <summary>An instance of a class that can be used to get the CameraManager attached to the camera. Useful if you do not have a GameObject reference to the camera for some reason.</summary>
 	/// <value>The global manager.</value>
-	public CameraManager GlobalManager { get
+	public static CameraManager GlobalManager { get
 		{
 			// Null until some manager's Awake runs; logs an error and returns null rather than
 			// throwing.

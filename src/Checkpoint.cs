@@ -104,10 +104,10 @@ public class Checkpoint : GameScript
     {
         yield return new WaitForSeconds(delay);
         // The rate comes from the volume at the start, so it reaches zero after about duration
-        // seconds.
+        // seconds. A new charge from empty ends the fade.
         float audioDecreasePerSecond = audio.volume / duration;
 
-        while (audio.volume > 0)
+        while (audio.volume > 0 && (currentCharge == 0 || !canLoseCharge))
         {
             audio.volume -= audioDecreasePerSecond * Time.deltaTime;
             yield return null;

@@ -36,7 +36,8 @@ public class CheckpointActivatedObject : MonoBehaviour {
         if (!activated && activatingCheckpoint != null && activatingCheckpoint.fullyCharged)
         {
             activated = true;
-            renderer.sharedMaterial = activeMaterial;
+            if (activeMaterial)
+                renderer.sharedMaterial = activeMaterial;
             enabled = false;
         }
     }

@@ -159,9 +159,9 @@ public class CutsceneController : GameScript
             {
                 Debug.Log("Delay Counter: " + delayCounter);
 
+                originalColor = cutsceneDisplay.color;
                 if (Application.loadedLevelName.Equals("Credits"))
                 {
-                    originalColor = cutsceneDisplay.color;
                     TweenColor.Begin(cutsceneDisplay.gameObject, CreditsScreen.Instance.endCutsceneFrameFiveFadeOut, new Color(0f, 0f, 0f, 1f));
                 }
                 else

@@ -33,6 +33,9 @@ public class DOTTrigger : ScriptTrigger {
 	
 	void OnCollisionEnter(Collision col)
 	{
+		if (!col.collider.GetComponent<Player>())
+			return;
+		
 		if (damageOnEnter)
 		{
 			player.TakeDamage(damageAmount);
@@ -50,6 +53,9 @@ public class DOTTrigger : ScriptTrigger {
 	
 	void OnCollisionStay(Collision col)
 	{
+		if (!col.collider.GetComponent<Player>())
+			return;
+		
 		if(Time.time - lastDamageEvent >= damagePeriod)
 		{
 			lastDamageEvent = Time.time;
@@ -60,6 +66,9 @@ public class DOTTrigger : ScriptTrigger {
 	
 	void OnCollisionExit(Collision col)
 	{
+		if (!col.collider.GetComponent<Player>())
+			return;
+		
 		if (audio)
 		{
 			audio.Stop();

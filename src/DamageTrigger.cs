@@ -75,6 +75,9 @@ public class DamageTrigger : CollisionTrigger
 	public override void OnCollisionExit (Collision col)
 	{
 		base.OnCollisionExit(col);
+		
+		if (!col.collider.GetComponent<Player>())
+			return;
 			
 		if (audio)
 		{

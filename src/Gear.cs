@@ -87,7 +87,8 @@ public class Gear : GameScript, Resettable
 			if (!activated && activatingCheckpoint != null && activatingCheckpoint.fullyCharged)
 			{
 				activated = true;
-				renderer.sharedMaterial = activeMaterial;
+				if (activeMaterial)
+					renderer.sharedMaterial = activeMaterial;
 			}
 			
 			if (activated && Mathf.Abs(angularVelocity) > 0.0f)

@@ -551,9 +551,10 @@ public class Player : GameScript, Resettable {
                 return;
             }
 
-            previousParent = parentGear;
+            Gear lastParent = parentGear;
             bool bound = Bind( newParent );
             if (bound) {
+                previousParent = lastParent;
                 tookDamageWhileJumping = false;
                 lastBindTime = Time.time;
                 if (!bouncingBack) {

@@ -70,13 +70,13 @@ public class RotatingWall : GameScript {
 		
 		// Checks whether the target lies within this frame's step in either direction. Example:
 		// current 350, step +15, target 5 is missed here but caught after adding 360 (365 lies in
-		// 350..365).
+		// 350..365); current 5, step -15, target 355 is caught at 355 - 360 (-5 lies in -10..5).
 		bool passedTarget = (currentAngle < nextAngle && targetAngle > currentAngle && targetAngle <= nextAngle);
 		passedTarget = passedTarget || (currentAngle > nextAngle && targetAngle < currentAngle && targetAngle >= nextAngle);
 		
 		targetAngle += 360.0f;
 		passedTarget = passedTarget || (currentAngle < nextAngle && targetAngle > currentAngle && targetAngle <= nextAngle);
-		passedTarget = passedTarget || (currentAngle > nextAngle && targetAngle < currentAngle && targetAngle >= nextAngle);
+		passedTarget = passedTarget || (currentAngle > nextAngle && targetAngle - 720.0f < currentAngle && targetAngle - 720.0f >= nextAngle);
 		
 		// Brings the target back into 0..360 so the snapped rotation matches the node angle.
 		targetAngle %= 360.0f;
@@ -104,8 +104,8 @@ public class RotatingWall : GameScript {
 		if (this.sound)
 			StartCoroutine(WaitAndPlaySound(soundDelay, this.sound));
 		
-		// With a single node the last index is 0, so this branch always wins and the reverse
-		// branch below never runs.
+		// With a single node the last index is 0, so this branch always wins and a back and forth
+		// wall stays on node 0.
 		if (this.currentNode == this.nodeList.Count - 1) {
 			if (this.oneShot) {
 				this.enabled = false;
@@ -114,7 +114,7 @@ public class RotatingWall : GameScript {
 				this.currentNode = 0;
 			}
 			else {
-				this.currentNode--;
+				this.currentNode = Mathf.Max(this.currentNode - 1, 0);
 				this.inReverse = true;
 			}
 		}

@@ -9,7 +9,7 @@ public class SFXAdjustment : MonoBehaviour {
 		// A missing key reads as 0, so the first launch stores full volume once and never
 		// overwrites later choices.
 		if (EncryptedPlayerPrefs.GetInt ("SFXInitialized") == 0) {
-			EncryptedPlayerPrefs.SetFloat ("SFX", 100f);
+			EncryptedPlayerPrefs.SetFloat ("SFX", 1f);
 			EncryptedPlayerPrefs.SetInt ("SFXInitialized", 1);
 		}
 

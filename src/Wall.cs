@@ -60,9 +60,6 @@ public class Wall : MonoBehaviour {
 					float projectionMagnitude = wallVelocity.magnitude * Mathf.Cos(angle * Mathf.Deg2Rad);
 					bounceVelocity = bounceVelocity + (projectionMagnitude * wallVelocity.normalized);
 				}
-				
-				// The full wall velocity is added again after the projected part.
-				bounceVelocity = bounceVelocity + wallVelocity;
 			}
 			
 			if (this.player.parentGear) {

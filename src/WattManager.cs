@@ -120,10 +120,8 @@ public class WattManager : GameScript {
 	
 	public void CommitCollectedWatts()
 	{
-		foreach (Watt w in resettableWatts)
-		{
-			_numWatts += w.wattValue;
-		}
+		// wattsGathered still counts the watts of the list that a checkpoint cleared.
+		_numWatts += wattsGathered;
 		
 		resettableWatts.Clear();
 		

@@ -159,7 +159,7 @@ public class UICheckbox : MonoBehaviour
 }
 
 /// <summary>
-/// Keeps sliderValue as given (the game stores 100 for full) and tells each change to
+/// Keeps sliderValue as given (the game stores 0 to 1) and tells each change to
 /// eventReceiver's functionName with the new value.
 /// </summary>
 public class UISlider : MonoBehaviour

@@ -179,10 +179,15 @@ public class SpinAndJumpTests : LevelPlay
 		Gear second = Named<Gear>("Gear2");
 		second.cogs.Clear();
 		second.slots.Clear();
+		// Drawn to it off to one side, the player bounces out of magnetic reach of both gears and
+		// goes back to the gear it left.
+		second.transform.position = new Vector3(3.5f, 5, 0);
+		P.magneticRadius = 2;
 		EngineHost.Run(1);
 		Jump();
+		EngineHost.Run(1.5f);
 		Assert.Equal(2, P.getHealth());
-		Assert.NotEqual(second, P.parentGear);
+		Assert.Equal("Gear1", P.parentGear.name);
 	}
 }
 
@@ -253,6 +258,11 @@ public class HazardTests : LevelPlay
 	{
 		Level();
 		EngineHost.Run(1);
+		// A box resting in a far trigger hurts no one.
+		Thing<DOTTrigger>("FarDot", 10, 0, 0.2f).damagePeriod = 0.5f;
+		Thing<Rigidbody>("Box", 10, 0, 0.5f);
+		EngineHost.Run(1);
+		Assert.Equal(3, P.getHealth());
 		Thing<DamageTrigger>("Damage", 2, 0, 0.2f);
 		Assert.True(SpinUntil(() => P.getHealth() == 2, 2));
 		Device.Key(KeyCode.Backspace);
@@ -301,6 +311,32 @@ public class HazardTests : LevelPlay
 		Assert.InRange(rotating.transform.eulerAngles.z, 60, 75);
 		EngineHost.Run(1);
 		Assert.Equal(90, rotating.transform.eulerAngles.z, 3);
+
+		// Turning backwards it stops on a node just below 360; with one node and neither mode it
+		// turns on past it.
+		RotatingWall backwards = Thing<RotatingWall>("Backwards", -10, 0, 1);
+		backwards.initialAngularVelocity = -90;
+		backwards.oneShot = true;
+		backwards.nodeList = new List<RotationNode> { new RotationNode { angle = 359 } };
+		RotatingWall single = Thing<RotatingWall>("Single", 10, 10, 1);
+		single.initialAngularVelocity = 90;
+		single.nodeList = new List<RotationNode> { new RotationNode { angle = 45 } };
+		EngineHost.Run(1);
+		Assert.Equal(359, backwards.transform.eulerAngles.z, 3);
+		Assert.InRange(single.transform.eulerAngles.z, 85, 95);
+		Assert.Empty(EngineHost.Errors);
+
+		// A wall moving into the player adds its own speed to the bounce once.
+		Level();
+		MovingObject mover = Thing<MovingObject>("MovingWall", 1.5f, 2, 0.2f);
+		mover.pathNodes = new List<GameObject> { Scenes.Obj("Stop", null, -3, 2) };
+		mover.speed = 3;
+		EngineHost.BuildScene(() => wall = Scenes.Add<Wall>(mover.gameObject));
+		wall.bounceBackVelocity = 1;
+		wall.bounceBackDeceleration = 1;
+		// The bounce's 1 and the wall's speed as the physics step reads it, once, times 30.
+		Assert.True(Device.HoldUntil(KeyCode.None, () => P.bouncingBack, 1));
+		Assert.InRange(-P.AngularVelocity, 100, 110);
 	}
 
 	[Fact]

@@ -372,8 +372,8 @@ public class OptionsTests : MenuPlay
 	public void SlidersSaveMusicAndSfxAndTheyApply()
 	{
 		Load("Menu");
-		Assert.Equal(100f, EncryptedPlayerPrefs.GetFloat("Music"));
-		Assert.Equal(100f, EncryptedPlayerPrefs.GetFloat("SFX"));
+		Assert.Equal(1f, EncryptedPlayerPrefs.GetFloat("Music"));
+		Assert.Equal(1f, EncryptedPlayerPrefs.GetFloat("SFX"));
 		MusicLevel music = null;
 		EngineHost.BuildScene(() =>
 		{
@@ -383,18 +383,18 @@ public class OptionsTests : MenuPlay
 		});
 		Transform options = MainMenu.Instance.optionsPanel;
 		options.Find("MusicSlider").GetComponent<UISlider>().sliderValue = 0;
-		options.Find("SFXSlider").GetComponent<UISlider>().sliderValue = 40;
+		options.Find("SFXSlider").GetComponent<UISlider>().sliderValue = 0.4f;
 		Wait(0.6f);
 		Assert.Equal(0f, EncryptedPlayerPrefs.GetFloat("Music"));
-		Assert.Equal(40f, EncryptedPlayerPrefs.GetFloat("SFX"));
+		Assert.Equal(0.4f, EncryptedPlayerPrefs.GetFloat("SFX"));
 		Assert.Equal(0f, music.audio.volume);
-		Assert.Equal(40f, SoundPlayer.Instance.audio.volume);
-		Assert.Equal(40f, options.GetComponentInChildren<UIButtonSound>().volume);
+		Assert.Equal(0.4f, SoundPlayer.Instance.audio.volume);
+		Assert.Equal(0.4f, options.GetComponentInChildren<UIButtonSound>().volume);
 
 		// Saved choices survive the next start, a silent 0 too.
 		Load("Menu");
 		Assert.Equal(0f, EncryptedPlayerPrefs.GetFloat("Music"));
-		Assert.Equal(40f, MainMenu.Instance.optionsPanel.Find("SFXSlider").GetComponent<UISlider>().sliderValue);
+		Assert.Equal(0.4f, MainMenu.Instance.optionsPanel.Find("SFXSlider").GetComponent<UISlider>().sliderValue);
 	}
 
 	[Fact]
