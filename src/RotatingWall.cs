@@ -68,15 +68,15 @@ public class RotatingWall : GameScript {
 		float currentAngle = this.transform.rotation.eulerAngles.z;
 		float nextAngle = currentAngle + angularDisplacement;
 		
-		// Checks whether the target lies within this frame's step in either direction. Example:
-		// current 350, step +15, target 5 is missed here but caught after adding 360 (365 lies in
-		// 350..365); current 5, step -15, target 355 is caught at 355 - 360 (-5 lies in -10..5).
+		// Checks whether the target lies within this frame's step in either direction. Examples:
+		// current 5, step -15, target 355 is caught at 355 - 360 (-5 lies in -10..5); current 350,
+		// step +15, target 5 is caught after adding 360 (365 lies in 350..365).
 		bool passedTarget = (currentAngle < nextAngle && targetAngle > currentAngle && targetAngle <= nextAngle);
 		passedTarget = passedTarget || (currentAngle > nextAngle && targetAngle < currentAngle && targetAngle >= nextAngle);
+		passedTarget = passedTarget || (currentAngle > nextAngle && targetAngle - 360.0f < currentAngle && targetAngle - 360.0f >= nextAngle);
 		
 		targetAngle += 360.0f;
 		passedTarget = passedTarget || (currentAngle < nextAngle && targetAngle > currentAngle && targetAngle <= nextAngle);
-		passedTarget = passedTarget || (currentAngle > nextAngle && targetAngle - 720.0f < currentAngle && targetAngle - 720.0f >= nextAngle);
 		
 		// Brings the target back into 0..360 so the snapped rotation matches the node angle.
 		targetAngle %= 360.0f;
