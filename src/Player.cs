@@ -268,9 +268,9 @@ public class Player : GameScript, Resettable {
             float driftMag = DriftVelocity.magnitude;
             // Jump drift decays linearly. With jumpSpeed 10 and jumpDeceleration 20, the player
             // flies outward for 0.5 s before a target is picked.
-            float result = driftMag - jumpDeceleration * Time.fixedDeltaTime;
-            if (result > 0) {
-                DriftVelocity = DriftVelocity.normalized * result;
+            float newDriftSpeed = driftMag - jumpDeceleration * Time.fixedDeltaTime;
+            if (newDriftSpeed > 0) {
+                DriftVelocity = DriftVelocity.normalized * newDriftSpeed;
             } else {
                 ChooseTargetParent();
                 DriftVelocity = Vector3.zero;
@@ -317,7 +317,7 @@ public class Player : GameScript, Resettable {
             // Ranks gears by distance to their outer surface, not their centre, so a large far
             // gear can beat a small near one. The value can be negative. Every layer-8 collider
             // here is expected to carry a Gear.
-            float distance = ((Vector3)gearCollider.transform.position - transform.position).magnitude - gear.outerRadius;
+            float distance = (gearCollider.transform.position - transform.position).magnitude - gear.outerRadius;
             if (distance < minDistance) {
                 minDistance = distance;
                 targetParent = gear;
@@ -618,12 +618,12 @@ public class Player : GameScript, Resettable {
     }
 
     public void BounceBackFrom(Vector3 position, float angularVelocity, float deceleration) {
-        Vector3 left = transform.position;
-        Vector3 right = parentGear.transform.position;
+        Vector3 playerPos = transform.position;
+        Vector3 parentCentre = parentGear.transform.position;
         
-        Vector3 axis = right - left;
+        Vector3 axis = parentCentre - playerPos;
         // Equals parentCentre - 2 * playerPos + contactPoint. Only x and y are used below.
-        Vector3 hitPos = right - (left * 2 - position);
+        Vector3 hitPos = parentCentre - (playerPos * 2 - position);
 
         float dot = axis.x * hitPos.x + axis.y * hitPos.y;
         float det = axis.y * hitPos.x - axis.x * hitPos.y;
@@ -631,9 +631,9 @@ public class Player : GameScript, Resettable {
         //Decide direction of bounce back by computing the sign of the angle between 
         //the vector formed by the collision point to the player and the vector formed
         //by the player to the opposite side. 
-        float threeWayDecideBounceBack = Mathf.Sign(Mathf.Atan2(det, dot));
+        float bounceDirection = Mathf.Sign(Mathf.Atan2(det, dot));
 
-        BounceBack(threeWayDecideBounceBack * angularVelocity, deceleration);
+        BounceBack(bounceDirection * angularVelocity, deceleration);
     }
 
     IEnumerator waitAndResetFace() {
@@ -848,8 +848,8 @@ public class Player : GameScript, Resettable {
             HealthIndicator.Instance.SetNumShields(EncryptedPlayerPrefs.GetInt("numShields"));
             // Shield health is shown only while a shield is active. Regular and extra lives are
             // shown as one total.
-            int shieldheal = (shielded) ? shieldHealth : 0;
-            HealthIndicator.Instance.Refresh(getNumLives() + getNumExtraLives(), health, shieldheal);
+            int shownShieldHealth = (shielded) ? shieldHealth : 0;
+            HealthIndicator.Instance.Refresh(getNumLives() + getNumExtraLives(), health, shownShieldHealth);
         }
     }
 
