@@ -53,13 +53,13 @@ public class MovingGear : Gear
 	{
 		if(isScriptActive)
 		{
-			float parentRotationDelta =  angularVelocity * Time.fixedDeltaTime;
+			float spinDelta =  angularVelocity * Time.fixedDeltaTime;
 			// Spin per step is angularVelocity * fixedDeltaTime, and the orbit is that times the
 			// cog ratio. 40 deg/s at 0.02 s spins 0.8 deg, and 12 cogs on a 24-cog parent orbits
 			// 0.4 deg. parentGear must be set while active.
-			float selfRotationDelta = parentRotationDelta * myGear.numCogs / parentGear.numCogs;
-			transform.Rotate( Vector3.back, parentRotationDelta, Space.World);
-			transform.RotateAround( parentGear.transform.position, Vector3.back, selfRotationDelta); 
+			float orbitDelta = spinDelta * myGear.numCogs / parentGear.numCogs;
+			transform.Rotate( Vector3.back, spinDelta, Space.World);
+			transform.RotateAround( parentGear.transform.position, Vector3.back, orbitDelta); 
 		}
 	}
 
@@ -69,7 +69,7 @@ public class MovingGear : Gear
 		{
 			// Every layer-8 object is expected to carry a Gear.
 			Gear hitGear = collision.gameObject.GetComponent< Gear>();
-			bool success = Bind( hitGear);	//do the actual binding
+			Bind( hitGear);	//do the actual binding
 		}
 	}
 	
@@ -119,15 +119,15 @@ public class MovingGear : Gear
 			// chosen bind point.
 			transform.position = newParent.transform.position + positionOffset.normalized * (newParent.innerRadius + myGear.outerRadius); 
 			
-			Vector3 vecTo1 = new Vector3(Mathf.Cos( bestAngle * Mathf.Deg2Rad), Mathf.Sin( bestAngle * Mathf.Deg2Rad));
-			Vector3 vecTo2 = newParent.transform.position - transform.position;
+			Vector3 bindPointDirection = new Vector3(Mathf.Cos( bestAngle * Mathf.Deg2Rad), Mathf.Sin( bestAngle * Mathf.Deg2Rad));
+			Vector3 vectorToParent = newParent.transform.position - transform.position;
 			
 			// Signed angle from the local bestAngle direction to the parent center. The cross
 			// product's z sign picks the turn direction, so that point faces the parent.
-			float ang = Mathf.Acos(Vector3.Dot(vecTo1.normalized, vecTo2.normalized))*Mathf.Rad2Deg;
+			float ang = Mathf.Acos(Vector3.Dot(bindPointDirection.normalized, vectorToParent.normalized))*Mathf.Rad2Deg;
 			
-			Vector3 cross2 = Vector3.Cross(vecTo1, vecTo2);
-			if(cross2.z < 0.0f)
+			Vector3 crossProduct = Vector3.Cross(bindPointDirection, vectorToParent);
+			if(crossProduct.z < 0.0f)
 			{
 				ang *= -1.0f;
 			}
@@ -147,48 +147,48 @@ public class MovingGear : Gear
 		return false;
 	}
 	
-	bool GetBestCogSlotPair( Gear parent, List<float> playerBindPoints, List<float> parentBindPoints, 
-	                         out float bestPlayerBindPoint, out float bestParentBindPoint, out float distance)
+	bool GetBestCogSlotPair( Gear parent, List<float> movingGearBindPoints, List<float> parentBindPoints, 
+	                         out float bestMovingGearBindPoint, out float bestParentBindPoint, out float distance)
 	{
 		distance = float.MaxValue;
-		bestPlayerBindPoint = 0f;
+		bestMovingGearBindPoint = 0f;
 		bestParentBindPoint = 0;
 		
-		Vector3 playerPosition = transform.position;
-		Quaternion playerRotation = transform.rotation;
-		float playerRadius = (myGear.outerRadius + myGear.innerRadius) / 2;
+		Vector3 movingGearPosition = transform.position;
+		Quaternion movingGearRotation = transform.rotation;
+		float movingGearRadius = (myGear.outerRadius + myGear.innerRadius) / 2;
 		
 		Vector3 parentPosition = parent.transform.position;
 		Quaternion parentRotation = parent.transform.rotation;
 		float parentRadius = (parent.outerRadius + parent.innerRadius) / 2;
 
 
-		foreach( float playerBinding in playerBindPoints)
+		foreach( float movingGearBinding in movingGearBindPoints)
 		{
 			//set binding point position
-			Vector3 playerBindPointPos = playerPosition + 
-				playerRotation * new Vector3( Mathf.Cos(playerBinding * Mathf.Deg2Rad), Mathf.Sin(playerBinding * Mathf.Deg2Rad)) * playerRadius;
+			Vector3 movingGearBindPointPos = movingGearPosition + 
+				movingGearRotation * new Vector3( Mathf.Cos(movingGearBinding * Mathf.Deg2Rad), Mathf.Sin(movingGearBinding * Mathf.Deg2Rad)) * movingGearRadius;
 			
 			foreach( float parentBinding in parentBindPoints)
 			{
 				Vector3 parentBindPointPos = parentPosition + 
 					parentRotation * new Vector3( Mathf.Cos(parentBinding * Mathf.Deg2Rad), Mathf.Sin(parentBinding * Mathf.Deg2Rad)) * parentRadius;
 					
-				float tempDistance = Vector3.Distance( playerBindPointPos, parentBindPointPos);
+				float tempDistance = Vector3.Distance( movingGearBindPointPos, parentBindPointPos);
 				
 				// Only a closer pair pays for the overlap check.
 				if( tempDistance < distance)
 				{
 					// quick occupation check
-					Vector3 posAtAngle = parentRotation * new Vector3( Mathf.Cos(parentBinding * Mathf.Deg2Rad), Mathf.Sin(parentBinding * Mathf.Deg2Rad));
-					Vector3 posAtAngle2 = parentPosition + posAtAngle.normalized * (parentRadius + playerRadius);
+					Vector3 parentBindPointDirection = parentRotation * new Vector3( Mathf.Cos(parentBinding * Mathf.Deg2Rad), Mathf.Sin(parentBinding * Mathf.Deg2Rad));
+					Vector3 positionIfBound = parentPosition + parentBindPointDirection.normalized * (parentRadius + movingGearRadius);
 						
 					// if cog is already occupied, move on
-					if (!CanMoveTo(posAtAngle2, parent))
+					if (!CanMoveTo(positionIfBound, parent))
 						continue;
 					
 					distance = tempDistance;
-					bestPlayerBindPoint = playerBinding;
+					bestMovingGearBindPoint = movingGearBinding;
 					bestParentBindPoint = parentBinding;
 				}
 			}

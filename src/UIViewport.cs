@@ -27,15 +27,15 @@ public class UIViewport : MonoBehaviour
 	{
 		if (topLeft != null && bottomRight != null)
 		{
-			Vector3 topLeft2 = sourceCamera.WorldToScreenPoint(topLeft.position);
+			Vector3 screenTopLeft = sourceCamera.WorldToScreenPoint(topLeft.position);
 			Vector3 botRight = sourceCamera.WorldToScreenPoint(bottomRight.position);
 
 			// Viewport rects are normalized 0..1 with y upward, so bottomRight gives the bottom
 			// edge. Corners (100,600) and (500,200) on 1000x800 give (0.1, 0.25, 0.4, 0.5).
-			Rect rect = new Rect(topLeft2.x / Screen.width,
+			Rect rect = new Rect(screenTopLeft.x / Screen.width,
 				botRight.y / Screen.height,
-				(botRight.x - topLeft2.x) / Screen.width, 
-				(topLeft2.y - botRight.y) / Screen.height);
+				(botRight.x - screenTopLeft.x) / Screen.width, 
+				(screenTopLeft.y - botRight.y) / Screen.height);
 
 			// Scaling by the height fraction keeps world scale equal to a full-screen camera of
 			// fullSize.
