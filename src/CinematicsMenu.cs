@@ -224,16 +224,16 @@ public class CinematicsMenu : MonoBehaviour {
                 // Resetting playcutscene and clearing cutsceneNextLevel keeps this cutscene from
                 // replaying and a stale target from being reused.
                 EncryptedPlayerPrefs.SetInt("playcutscene", 0);
-                string go;
+                string nextLevel;
 
                 // An empty next-level key falls back to Menu.
                 if (!EncryptedPlayerPrefs.GetString("cutsceneNextLevel").Equals(string.Empty)) 
-                    go = EncryptedPlayerPrefs.GetString("cutsceneNextLevel");
-                else go = "Menu";
+                    nextLevel = EncryptedPlayerPrefs.GetString("cutsceneNextLevel");
+                else nextLevel = "Menu";
                 
                 EncryptedPlayerPrefs.SetString("cutsceneNextLevel", string.Empty);
                 TweenPosition.Begin(nguiCamera.gameObject, 0f, nguiCamera.transform.parent.InverseTransformPoint(loadingPanel.position));
-                Application.LoadLevel(go);
+                Application.LoadLevel(nextLevel);
             }else{
                 // Opened from the cinematics menu itself, so the camera jumps back to the menu
                 // panel without loading a scene.

@@ -138,14 +138,14 @@ public class CinematicsMenu2 : MonoBehaviour {
                 // Resets playcutscene and clears cutsceneNextLevel so neither carries into the
                 // next cutscene. An empty target loads Menu.
                 EncryptedPlayerPrefs.SetInt("playcutscene", 0);
-                string go;
+                string nextLevel;
 
-                if (!EncryptedPlayerPrefs.GetString("cutsceneNextLevel").Equals(string.Empty)) go = EncryptedPlayerPrefs.GetString("cutsceneNextLevel");
-                else go = "Menu";
+                if (!EncryptedPlayerPrefs.GetString("cutsceneNextLevel").Equals(string.Empty)) nextLevel = EncryptedPlayerPrefs.GetString("cutsceneNextLevel");
+                else nextLevel = "Menu";
 
                 EncryptedPlayerPrefs.SetString("cutsceneNextLevel", string.Empty);
                 TweenPosition.Begin(nguiCamera.gameObject, 0f, nguiCamera.transform.parent.InverseTransformPoint(loadingPanel.position));
-                Application.LoadLevel(go);
+                Application.LoadLevel(nextLevel);
             }else{
                 nguiCamera.transform.position = cutsceneMenuPanel.position;
             }

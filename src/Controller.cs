@@ -330,9 +330,8 @@ public class Controller : MonoBehaviour
 			nguiCamera = UICamera.FindCameraForLayer(gameObject.layer);
 		}
 		
-		Vector3 cameraPosition = nguiCamera.camera.ScreenToWorldPoint(screenPosition);
-		Vector3 relativePosition = cameraPosition - transform.position;
-		return relativePosition;
+		Vector3 worldPosition = nguiCamera.camera.ScreenToWorldPoint(screenPosition);
+		return worldPosition - transform.position;
 	}
 
     /// <summary>

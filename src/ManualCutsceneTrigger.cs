@@ -18,7 +18,7 @@ public class ManualCutsceneTrigger : TouchTrigger {
     {
         // A false result from NextFrame deactivates this trigger. While it returns true, every
         // touch advances the cutscene again.
-        bool triggerless = cutsceneController.NextFrame();
-        if (!triggerless) Deactivate();
+        bool hasMoreFrames = cutsceneController.NextFrame();
+        if (!hasMoreFrames) Deactivate();
     }
 }

@@ -46,9 +46,9 @@ public class StageSelect : MonoBehaviour {
 	public void HandleUnlocks()
 	{
 		// first check to see if level unlocked and if needed, enter so, on next time when screen is shown the lock will be gone
-		string str = EncryptedPlayerPrefs.GetString("levelunlocked");
+		string levelUnlocked = EncryptedPlayerPrefs.GetString("levelunlocked");
 		
-		if (str == "next")
+		if (levelUnlocked == "next")
 		{
 			for (int i = 0; i < stages.Length; i++) 
 			{

@@ -42,7 +42,7 @@ public class StoreItemRow : MonoBehaviour {
 		}
 		
 		// A one-time item counts as bought once its id key exists, whatever its value.
-		if( oneTimePurchase && HasBeenPurhased() ) {
+		if( oneTimePurchase && HasBeenPurchased() ) {
 			DestroySelf();
 		}
 	 }
@@ -196,7 +196,7 @@ public class StoreItemRow : MonoBehaviour {
 		}
 	}
 	
-	private bool HasBeenPurhased() {
+	private bool HasBeenPurchased() {
 		return EncryptedPlayerPrefs.HasKey( itemId );
 	}
 	

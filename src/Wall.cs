@@ -41,13 +41,13 @@ public class Wall : MonoBehaviour {
 				
 				// Approximates the contact point's linear velocity from one frame's rotation of
 				// the centre-to-contact vector.
-				Vector3 vr = ((centerToCollisionPoint - rotatedCenterToCollisionPoint) / Time.deltaTime);
+				Vector3 contactVelocity = ((centerToCollisionPoint - rotatedCenterToCollisionPoint) / Time.deltaTime);
 				// Only motion heading the same way as the bounce is added, as its projection onto
 				// that motion's direction.
-				if (Vector3.Dot(vr, bounceVelocity) > 0.0f) {
-					float angle = Vector3.Angle(vr, bounceVelocity);
-					float projectionMagnitude = vr.magnitude * Mathf.Cos(angle * Mathf.Deg2Rad);
-					bounceVelocity = bounceVelocity + (projectionMagnitude * vr.normalized);
+				if (Vector3.Dot(contactVelocity, bounceVelocity) > 0.0f) {
+					float angle = Vector3.Angle(contactVelocity, bounceVelocity);
+					float projectionMagnitude = contactVelocity.magnitude * Mathf.Cos(angle * Mathf.Deg2Rad);
+					bounceVelocity = bounceVelocity + (projectionMagnitude * contactVelocity.normalized);
 				}
 			}
 			
@@ -70,8 +70,8 @@ public class Wall : MonoBehaviour {
 				//dot product of center to player and center to bounced player
 				float cosine = vectorCenterToPlayer.x*vectorCenterToBouncedPlayer.x + vectorCenterToPlayer.y*vectorCenterToBouncedPlayer.y;
 				float sine = vectorCenterToPlayer.y*vectorCenterToBouncedPlayer.x - vectorCenterToPlayer.x*vectorCenterToBouncedPlayer.y;
-				float angle = Mathf.Sign(Mathf.Atan2(sine, cosine));
-				float angularVelocity = angle * (bounceVelocity.magnitude) * Wall.ANGULAR_TO_LINEAR_VELOCITY;
+				float direction = Mathf.Sign(Mathf.Atan2(sine, cosine));
+				float angularVelocity = direction * (bounceVelocity.magnitude) * Wall.ANGULAR_TO_LINEAR_VELOCITY;
 				
 				this.player.BounceBack(angularVelocity, this.bounceBackDeceleration);
 			}
